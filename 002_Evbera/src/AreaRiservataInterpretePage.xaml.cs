@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.Globalization;
 using System.Net;
 using System.Text;
+using Plugin.FilePicker.Abstractions;
 using Plugin.Settings;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
@@ -11,8 +12,57 @@ using Xamarin.Forms.Xaml;
 
 namespace Evbera
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AreaRiservataInterpretePage : ContentPage
     {
+		string messaggio;
+		string linguaDevice;
+		string urlBanner;
+		string idInterprete;
+		string specializzazione;
+		MessaggiPopupPage messaggiPopupPage;
+		FileData file;
+		bool isDocument;
+
+		public AreaRiservataInterpretePage()
+		{
+			InitializeComponent();
+			this.messaggiPopupPage = new MessaggiPopupPage();
+			this.idInterprete = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
+			this.linguaDevice = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
+			// Stesso ordine di IscrizioneInterpretePage e ModificaInterpretePage: il server
+			// restituisce la specializzazione come posizione (da 1) in questa lista.
+			if (this.linguaDevice.Equals("it"))
+			{
+				this.imgBanner.Source = "pub.png";
+				this.urlBanner = "https://agency.example/lavora-con-noi/interprete-on-line/";
+				this.slBanner.IsVisible = true;
+				this.specializzazione = "Interprete,Traduttore,Interprete e Traduttore";
+			}
+			else if (this.linguaDevice.Equals("es"))
+				this.specializzazione = "Intérprete,Traductor,Intérprete y Traductor";
+			else if (this.linguaDevice.Equals("fr"))
+				this.specializzazione = "Interprète,Traductrice,Interprète et Traductrice";
+			else if (this.linguaDevice.Equals("pt"))
+				this.specializzazione = "Intérprete,Tradutor,Intérprete e Tradutor";
+			else if (this.linguaDevice.Equals("ru"))
+				this.specializzazione = "переводчик,переводчик,Переводчик и переводчик";
+			else if (this.linguaDevice.Equals("de"))
+				this.specializzazione = "Dolmetscher,Übersetzer,Dolmetscher und Übersetzer";
+			else if (this.linguaDevice.Equals("ar"))
+				this.specializzazione = "مترجم,مترجم,مترجم ومترجم";
+			else if (this.linguaDevice.Equals("zh"))
+				this.specializzazione = "翻譯員,翻譯者,口譯和筆譯";
+			else if (this.linguaDevice.Equals("da"))
+				this.specializzazione = "Tolk, Oversætter, Tolk og Oversætter";
+			else if (this.linguaDevice.Equals("ro"))
+				this.specializzazione = "Interpret,Traducător,Interpret și Traducător";
+			else
+				this.specializzazione = "Interpreter,Translator,Interpreter and Translator";
+			// carica i dati dell'interprete
+			this.GetInterprete();
+		}
+
 		/// <summary>
 		/// Shows a localized "coming in a later update" popup. Danish and Romanian fall back to
 		/// English here, although the error messages cover them.

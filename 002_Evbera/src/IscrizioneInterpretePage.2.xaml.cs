@@ -23,7 +23,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Evbera
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class IscrizioneInterpretePage : ContentPage
     {
         /// <summary>

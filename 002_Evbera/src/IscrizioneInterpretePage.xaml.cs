@@ -12,6 +12,18 @@ namespace Evbera
 {
     public partial class IscrizioneInterpretePage : ContentPage
     {
+        string messaggio;
+        string linguaDevice;
+        string urlBanner;
+        string sesso;
+        string nazioni;
+        string days;
+        string lingue;
+        string lingueSettoriali;
+        string specializzazione;
+        MessaggiPopupPage messaggiPopupPage;
+        int numClickLinguaInterpretata;
+
         /// <summary>
         /// Popup web views get a fixed height depending on orientation, with portrait when height
         /// exceeds width.

@@ -15,7 +15,6 @@ using System.Globalization;
 
 namespace Evbera
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class IscrizioneUtentePage : ContentPage
     {
 

@@ -10,7 +10,6 @@ using Plugin.Connectivity;
 using System.Net;
 using System.Net.Http;
 using System.Globalization;
-using Evbera.Cliente;
 using System.Text;
 using System.Security.Cryptography;
 using Rg.Plugins.Popup.Extensions;

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using CCheck.Code;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
 using System.Net.Http;
-using CCheck.Checks;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 
@@ -18,6 +16,19 @@ namespace Evbera
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ModificaInterpretePage : ContentPage
     {
+        string messaggio;
+        string linguaDevice;
+        string urlBanner;
+        string idInterprete;
+        string sesso;
+        string nazioni;
+        string days;
+        string lingue;
+        string lingueSettoriali;
+        string specializzazione;
+        MessaggiPopupPage messaggiPopupPage;
+        int numClickLinguaInterpretata;
+
         #region ModificaInterpretePage
 
         public ModificaInterpretePage()

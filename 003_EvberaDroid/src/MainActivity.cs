@@ -29,6 +29,8 @@ using Plugin.Geolocator;
 using Xamarin.Forms;
 using Plugin.Settings;
 
+[assembly: Dependency(typeof(Evbera.Droid.NativeHelper))]
+
 namespace Evbera.Droid
 {
     [Activity(Icon = "@drawable/icona", Theme = "@style/MainTheme", MainLauncher = true, ConfigurationChanges = Android.Content.PM.ConfigChanges.ScreenSize | Android.Content.PM.ConfigChanges.Orientation, WindowSoftInputMode = SoftInput.StateHidden)]

@@ -877,6 +877,275 @@ namespace Evbera.Droid {
 			
 			private Styleable() {
 			}
+			
+			public static int[] ActionBar;
+			
+			public static int[] ActionBarLayout;
+			
+			public static int[] ActionMenuItemView;
+			
+			public static int[] ActionMenuView;
+			
+			public static int[] ActionMode;
+			
+			public static int[] ActivityChooserView;
+			
+			public static int[] AlertDialog;
+			
+			public static int[] AnimatedStateListDrawableCompat;
+			
+			public static int[] AnimatedStateListDrawableItem;
+			
+			public static int[] AnimatedStateListDrawableTransition;
+			
+			public static int[] AppBarLayout;
+			
+			public static int[] AppBarLayoutStates;
+			
+			public static int[] AppBarLayout_Layout;
+			
+			public static int[] AppCompatImageView;
+			
+			public static int[] AppCompatSeekBar;
+			
+			public static int[] AppCompatTextHelper;
+			
+			public static int[] AppCompatTextView;
+			
+			public static int[] AppCompatTheme;
+			
+			public static int[] BottomAppBar;
+			
+			public static int[] BottomNavigationView;
+			
+			public static int[] BottomSheetBehavior_Layout;
+			
+			public static int[] ButtonBarLayout;
+			
+			public static int[] CardView;
+			
+			public static int[] Chip;
+			
+			public static int[] ChipGroup;
+			
+			public static int[] CollapsingToolbarLayout;
+			
+			public static int[] CollapsingToolbarLayout_Layout;
+			
+			public static int[] ColorStateListItem;
+			
+			public static int[] CompoundButton;
+			
+			public static int[] CoordinatorLayout;
+			
+			public static int[] CoordinatorLayout_Layout;
+			
+			public static int[] DesignTheme;
+			
+			public static int[] DrawerArrowToggle;
+			
+			public static int[] FloatingActionButton;
+			
+			public static int[] FloatingActionButton_Behavior_Layout;
+			
+			public static int[] FlowLayout;
+			
+			public static int[] FontFamily;
+			
+			public static int[] FontFamilyFont;
+			
+			public static int[] ForegroundLinearLayout;
+			
+			public static int[] GradientColor;
+			
+			public static int[] GradientColorItem;
+			
+			public static int[] ItemsViewRendererTheme;
+			
+			public static int[] LinearLayoutCompat;
+			
+			public static int[] LinearLayoutCompat_Layout;
+			
+			public static int[] ListPopupWindow;
+			
+			public static int[] LoadingImageView;
+			
+			public static int[] MaterialButton;
+			
+			public static int[] MaterialCardView;
+			
+			public static int[] MaterialComponentsTheme;
+			
+			public static int[] MenuGroup;
+			
+			public static int[] MenuItem;
+			
+			public static int[] MenuView;
+			
+			public static int[] NavigationView;
+			
+			public static int[] PopupWindow;
+			
+			public static int[] PopupWindowBackgroundState;
+			
+			public static int[] RecycleListView;
+			
+			public static int[] RecyclerView;
+			
+			public static int[] ScrimInsetsFrameLayout;
+			
+			public static int[] ScrollingViewBehavior_Layout;
+			
+			public static int[] ScrollViewRendererTheme;
+			
+			public static int[] SearchView;
+			
+			public static int[] SignInButton;
+			
+			public static int[] Snackbar;
+			
+			public static int[] SnackbarLayout;
+			
+			public static int[] Spinner;
+			
+			public static int[] StateListDrawable;
+			
+			public static int[] StateListDrawableItem;
+			
+			public static int[] SwitchCompat;
+			
+			public static int[] TabItem;
+			
+			public static int[] TabLayout;
+			
+			public static int[] TextAppearance;
+			
+			public static int[] TextInputLayout;
+			
+			public static int[] ThemeEnforcement;
+			
+			public static int[] Toolbar;
+			
+			public static int[] View;
+			
+			public static int[] ViewBackgroundHelper;
+			
+			public static int[] ViewStubCompat;
+		}
+		
+		public partial class Drawable {
+			
+			// aapt resource value: 0x7f020000
+			public const int aggiungi = 2130837504;
+			
+			// aapt resource value: 0x7f020001
+			public const int back = 2130837505;
+			
+			// aapt resource value: 0x7f020002
+			public const int carte_credito = 2130837506;
+			
+			// aapt resource value: 0x7f020003
+			public const int chiamata_telefono = 2130837507;
+			
+			// aapt resource value: 0x7f020004
+			public const int close_circle_button = 2130837508;
+			
+			// aapt resource value: 0x7f020005
+			public const int cuffia_arancio = 2130837509;
+			
+			// aapt resource value: 0x7f020006
+			public const int cuffia_bianca = 2130837510;
+			
+			// aapt resource value: 0x7f020007
+			public const int documento = 2130837511;
+			
+			// aapt resource value: 0x7f020008
+			public const int icona = 2130837512;
+			
+			// aapt resource value: 0x7f020009
+			public const int icona_barra = 2130837513;
+			
+			// aapt resource value: 0x7f02000a
+			public const int logo_accedi_iscriviti = 2130837514;
+			
+			// aapt resource value: 0x7f02000b
+			public const int logo_splashscreen = 2130837515;
+			
+			// aapt resource value: 0x7f02000c
+			public const int omino_arancio = 2130837516;
+			
+			// aapt resource value: 0x7f02000d
+			public const int omino_bianco = 2130837517;
+			
+			// aapt resource value: 0x7f02000e
+			public const int pub = 2130837518;
+			
+			// aapt resource value: 0x7f02000f
+			public const int registrazione_attiva = 2130837519;
+			
+			// aapt resource value: 0x7f020010
+			public const int registrazione_non_attiva = 2130837520;
+			
+			// aapt resource value: 0x7f020011
+			public const int xamagonblue96 = 2130837521;
+			
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable() {
+			}
+		}
+		
+		public partial class Layout {
+			
+			// aapt resource value: 0x7f030000
+			public const int Tabbar = 2130903040;
+			
+			// aapt resource value: 0x7f030001
+			public const int Toolbar = 2130903041;
+			
+			static Layout() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Layout() {
+			}
+		}
+		
+		public partial class Raw {
+			
+			// aapt resource value: 0x7f050000
+			public const int aboutToRunOutOfWordsEn = 2131034112;
+			
+			// aapt resource value: 0x7f050001
+			public const int aboutToRunOutOfWordsIt = 2131034113;
+			
+			// aapt resource value: 0x7f050002
+			public const int ringtone02 = 2131034114;
+			
+			static Raw() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Raw() {
+			}
+		}
+		
+		public partial class String {
+			
+			// aapt resource value: 0x7f060000
+			public const int app_name = 2131099648;
+			
+			// aapt resource value: 0x7f060001
+			public const int alert_title = 2131099649;
+			
+			static String() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private String() {
+			}
 		}
 		
 		public class Xml {

@@ -1,0 +1,113 @@
+// Stand-in for the app's PHP server: an HttpListener on http://localhost:<port>/ that hands each <name>.php
+// request (query string and url-encoded body, UTF-8) to its page and answers 200 with the page's text.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using System.Web;
+
+namespace Evbera.Server
+{
+    public sealed class EvberaServer : IDisposable
+    {
+        // The number that rings users and interpreters (the client's Utils.phoneNumberTwilio).
+        public const string TelefonoServizi = "+390000000000";
+
+        readonly Dictionary<string, Func<NameValueCollection, string>> pagine;
+        HttpListener listener;
+        Task ciclo;
+
+        public EvberaServer(int port = 0)
+        {
+            var caso = new Random();
+            for (int tentativo = 1; ; tentativo++)
+            {
+                int p = port != 0 ? port : caso.Next(20000, 60000);
+                listener = new HttpListener();
+                listener.Prefixes.Add($"http://localhost:{p}/");
+                try
+                {
+                    listener.Start();
+                    Url = $"http://localhost:{p}/";
+                    break;
+                }
+                catch (HttpListenerException) when (port == 0 && tentativo < 100)
+                {
+                    listener.Close();
+                }
+            }
+            Archivio = new Archivio();
+            pagine = new Pagine(Archivio, Url).Tutte();
+        }
+
+        public string Url { get; }
+
+        public Archivio Archivio { get; }
+
+        public void Start()
+        {
+            if (ciclo != null && !ciclo.IsCompleted) return;
+            if (!listener.IsListening) listener.Start();
+            ciclo = Ascolta();
+        }
+
+        public void Stop()
+        {
+            if (listener.IsListening) listener.Stop();
+        }
+
+        public void Dispose()
+        {
+            Stop();
+            listener.Close();
+        }
+
+        async Task Ascolta()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext c;
+                try { c = await listener.GetContextAsync(); }
+                catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException) { return; }
+                _ = Task.Run(() => Rispondi(c));
+            }
+        }
+
+        void Rispondi(HttpListenerContext c)
+        {
+            try
+            {
+                string nome = c.Request.Url.AbsolutePath.TrimStart('/');
+                string testo = "";
+                c.Response.StatusCode = 200;
+                if (pagine.TryGetValue(nome, out var pagina))
+                {
+                    var campi = HttpUtility.ParseQueryString(c.Request.Url.Query);
+                    if (c.Request.HasEntityBody)
+                        using (var r = new StreamReader(c.Request.InputStream, new UTF8Encoding(false)))
+                            campi.Add(HttpUtility.ParseQueryString(r.ReadToEnd()));
+                    try
+                    {
+                        lock (Archivio.Sync) testo = pagina(campi);
+                    }
+                    catch (Exception e)
+                    {
+                        testo = "error: " + e.Message;
+                    }
+                }
+                else c.Response.StatusCode = 404;
+                var corpo = new UTF8Encoding(false).GetBytes(testo);
+                c.Response.ContentType = (nome == "paypal.php" ? "text/html" : "text/plain") + "; charset=utf-8";
+                c.Response.ContentLength64 = corpo.Length;
+                if (c.Request.HttpMethod != "HEAD") c.Response.OutputStream.Write(corpo, 0, corpo.Length);
+                c.Response.Close();
+            }
+            catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException)
+            {
+            }
+        }
+    }
+}

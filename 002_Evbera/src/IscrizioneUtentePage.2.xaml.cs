@@ -195,6 +195,8 @@ namespace Evbera
             }
             else if (String.IsNullOrEmpty(telefono))
             {
+                CrossSettings.Current.AddOrUpdateValue("isMessage", true);
+
                 if (linguaDevice.Equals("it")) 
                     messaggio = "Devi inserire il numero di telefono";
                 else if (linguaDevice.Equals("es")) 

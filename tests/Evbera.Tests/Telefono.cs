@@ -92,7 +92,21 @@ namespace Evbera.Tests
             foreach (var tap in vista.GestureRecognizers.OfType<TapGestureRecognizer>()) tap.SendTapped(vista);
         });
 
-        public static void Tocca(object pagina, string nome) => Tocca(Vista<View>(pagina, nome));
+        /// <summary>A tap on a named view, or on the view whose tap runs the handler of that name.</summary>
+        public static void Tocca(object pagina, string nome)
+        {
+            var campo = pagina.GetType().GetField(nome, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            Tocca(campo != null ? (View)campo.GetValue(pagina) : Loop.Invoke(() => ConGestore((Element)pagina, nome)));
+        }
+
+        static View ConGestore(Element elemento, string gestore)
+        {
+            if (elemento is View vista && vista.GestureRecognizers.OfType<TapGestureRecognizer>().Any(tap =>
+                ((Delegate)typeof(TapGestureRecognizer).GetField("Tapped", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tap))
+                    ?.GetInvocationList().Any(d => d.Method.Name == gestore) == true))
+                return vista;
+            return ((IElementController)elemento).LogicalChildren.Select(figlio => ConGestore(figlio, gestore)).FirstOrDefault(v => v != null);
+        }
 
         public static string Testo(object pagina, string nome) => Loop.Invoke(() => Vista<Label>(pagina, nome).Text);
 

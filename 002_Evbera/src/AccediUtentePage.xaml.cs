@@ -836,8 +836,8 @@ namespace Evbera
                 // credit, country prefix, phone, nickname. A nickname or other field that contains
                 // a comma shifts every field after it. Fewer than five fields throws on the
                 // missing index. For example "42,10.00,+39,3331234567,Mario«" gives a nickname of
-                // "Mario«", with the marker still attached.
-                string[] testo = response.Split(',');
+                // "Mario", the marker taken off.
+                string[] testo = response.Replace("«", "").Split(',');
                 CrossSettings.Current.AddOrUpdateValue("idUtente", testo[0]); //id della tabella
                 CrossSettings.Current.AddOrUpdateValue("creditoCarta", testo[1]); //credito
                 CrossSettings.Current.AddOrUpdateValue("prefisso", testo[2]); //inserisco il prefisso del paese di appartenenza dell'utente

@@ -164,7 +164,7 @@ namespace Evbera.Tests
             Assert.Equal(utente.Id.ToString(), Impostazione("idUtente"));
             Assert.Equal("0.00", Impostazione("creditoCarta"));
             Assert.Equal(carta, Impostazione("numeroCarta"));
-            Assert.StartsWith("Mario", Impostazione("nickname"));
+            Assert.Equal("Mario", Impostazione("nickname"));
             Assert.Equal("3331234567", Impostazione("telefono"));
             Assert.Equal("yes", Impostazione("utente"));
         }

@@ -283,7 +283,7 @@ namespace Evbera
                     dpDataNascita.Date = new DateTime(int.Parse(splitDataNascita[0]), int.Parse(splitDataNascita[1]), int.Parse(splitDataNascita[2]));
                 }
 
-                piSpecializzazione.SelectedIndex = int.Parse(split[26]);
+                piSpecializzazione.SelectedIndex = int.Parse(split[26]) - 1;
 
                 activityIndicator.IsRunning = false;
             }

@@ -1,7 +1,9 @@
 // Stand-in for Rg.Plugins.Popup: popup pages, their scale animation and a popup stack; a push sends
-// Appearing to the popup and a pop sends Disappearing, as the plugin's renderer does.
+// Appearing to the popup and a pop sends Disappearing, as the plugin's renderer does, and the popup's
+// web views load their page, as the platform's WebView does once shown.
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Pages;
@@ -103,8 +105,16 @@ namespace Rg.Plugins.Popup.Services
                 stack.Add(page);
                 page.IsPlatformEnabled = true;
                 page.SendAppearing();
+                Load(page);
                 Pushed?.Invoke(this, new Events.PopupNavigationEventArgs(page, animate));
                 return Task.CompletedTask;
+            }
+
+            static void Load(Element element)
+            {
+                if (element is WebView web && web.Source is UrlWebViewSource source)
+                    _ = new HttpClient().GetAsync(source.Url);
+                foreach (var child in ((IElementController)element).LogicalChildren) Load(child);
             }
 
             public Task PopAsync(bool animate = true)

@@ -185,10 +185,9 @@ namespace Evbera
 
             //controllo se ho credito disponibile
             var creditoCarta = CrossSettings.Current.GetValueOrDefault("creditoCarta", "");
-            // The return value is not checked, so a failed parse counts as zero credit. The
-            // culture is not passed either, so "2,5" and "2.5" read differently depending on the
-            // device locale.
-            float.TryParse(creditoCarta, out float credito);
+            // The return value is not checked, so a failed parse counts as zero credit. The server
+            // writes the credit with a "." decimal point, so it is read in the invariant culture.
+            float.TryParse(creditoCarta, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float credito);
 
             // Any balance under 2 is refused. A missing, empty or unparsable "creditoCarta" leaves
             // credito at 0, so it also shows the warning instead of opening the request page.

@@ -1736,6 +1736,7 @@ namespace Evbera
                 lblMessaggi.Text = "";
                 CrossSettings.Current.AddOrUpdateValue<bool>("isMessage", true);
                 CrossSettings.Current.AddOrUpdateValue<string>("messaggio", response);
+                await Navigation.PushPopupAsync(new SelectFilePopupPage());
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
             }
 

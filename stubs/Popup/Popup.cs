@@ -112,7 +112,7 @@ namespace Rg.Plugins.Popup.Services
 
             static void Load(Element element)
             {
-                if (element is WebView web && web.Source is UrlWebViewSource source)
+                if (element is WebView web && web.IsVisible && web.Source is UrlWebViewSource source)
                     _ = new HttpClient().GetAsync(source.Url);
                 foreach (var child in ((IElementController)element).LogicalChildren) Load(child);
             }

@@ -255,8 +255,7 @@ namespace Evbera
                 {
                     messaggio = "Server error. We apologize for the inconvenience, the server will be restored as soon as possible";
                 }
-                // The server-error path does not set isMessage, unlike the connection-error path
-                // and SOS.
+                CrossSettings.Current.AddOrUpdateValue("isMessage", true);
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio); 
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 

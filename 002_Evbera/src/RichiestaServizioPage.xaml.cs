@@ -1612,6 +1612,7 @@ namespace Evbera
                 {
                     messaggio = "Server error. We apologize for the inconvenience, the server will be restored as soon as possible";
                 }
+                CrossSettings.Current.AddOrUpdateValue<bool>("isMessage", true);
                 CrossSettings.Current.AddOrUpdateValue<string>("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 

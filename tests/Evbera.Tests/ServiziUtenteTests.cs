@@ -142,6 +142,24 @@ namespace Evbera.Tests
         }
 
         [Fact]
+        public void UnErroreDelServerDopoIlBannerSiMostraComeMessaggio()
+        {
+            var pagina = Richiesta("frameEvbeRa");
+            Tocca(pagina, "imgBanner");
+            Attendi(() => Popup is MessaggiPopupPage p && p.GetWvPaypal.IsVisible);
+            Tocca(((MessaggiPopupPage)Popup).GetImgClosePopup);
+            Loop.Invoke(() =>
+            {
+                Plugin.Settings.CrossSettings.Current.AddOrUpdateValue("idUtente", "0");
+                Plugin.Settings.CrossSettings.Current.AddOrUpdateValue("numeroCarta", "NESSUNA");
+            });
+            Scegli(pagina, "piLinguaRichiesta", "Inglese");
+            Tocca(pagina, "frameInvia");
+
+            Assert.Equal("Errore del server. Ci scusiamo per il disagio, il server sarà ripristinato al più presto", AttendiMessaggio());
+        }
+
+        [Fact]
         public void ConCreditoSotto2LaRichiestaVieneRifiutata()
         {
             Avvia(Utente("1.50"));

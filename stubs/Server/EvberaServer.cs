@@ -1,6 +1,7 @@
 // Stand-in for the app's PHP server: an HttpListener on http://localhost:<port>/ that hands each <name>.php
 // request (query string and url-encoded body, UTF-8) to its page and answers 200 with the page's text.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
@@ -46,6 +47,9 @@ namespace Evbera.Server
         public string Url { get; }
 
         public Archivio Archivio { get; }
+
+        /// <summary>Every request a page has answered, in order, with its fields: the server's access log.</summary>
+        public ConcurrentQueue<(string Pagina, NameValueCollection Campi)> Registro { get; } = new ConcurrentQueue<(string, NameValueCollection)>();
 
         public void Start()
         {
@@ -97,6 +101,7 @@ namespace Evbera.Server
                     {
                         testo = "error: " + e.Message;
                     }
+                    Registro.Enqueue((nome, campi));
                 }
                 else c.Response.StatusCode = 404;
                 var corpo = new UTF8Encoding(false).GetBytes(testo);

@@ -1350,6 +1350,8 @@ namespace Evbera
                             //Salva le richieste
                             CrossSettings.Current.AddOrUpdateValue<string>("linguaRichiesta", linguaRichiesta);
                             CrossSettings.Current.AddOrUpdateValue<string>("linguaSettoriale", linguaSettoriale);
+                            // Tariffa al minuto delle condizioni di servizio (0.83 €, 0.95 € con un settore), letta dai timer del credito
+                            CrossSettings.Current.AddOrUpdateValue<string>("costoServizio", linguaSettoriale.Equals("") || linguaSettoriale.Equals("--") ? "0.83" : "0.95");
                             CrossSettings.Current.AddOrUpdateValue<string>("genereInterprete", genereInterprete);
                             CrossSettings.Current.AddOrUpdateValue<string>("tipoServizio", tipoServizio);
                             CrossSettings.Current.AddOrUpdateValue<string>("telefonoServizi", telefono);

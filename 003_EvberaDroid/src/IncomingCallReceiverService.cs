@@ -70,12 +70,14 @@ namespace Evbera.Droid
             // language without its own branch falls back to the English text.
             private string linguaDevice;
             private string richiestaRegistrazione;
-            private MediaPlayer player;
+            // Static: Android makes a new receiver for every broadcast, so the IDLE one reaches
+            // the warning player and the timer flags only through these shared fields.
+            private static MediaPlayer player;
             // Each credit timer runs for as long as its flag stays true, because the timer
             // callback returns the flag and Device.StartTimer repeats only while the callback
             // returns true.
-            private bool timerCreditoQuasiTerminato;
-            private bool timerCreditoTerminato;
+            private static bool timerCreditoQuasiTerminato;
+            private static bool timerCreditoTerminato;
 
             // Evento invocato alla ricezione di una chiamata telefonica
             public override void OnReceive (Context context, Intent intent)
@@ -347,8 +349,8 @@ namespace Evbera.Droid
                         {
                             if (isUser.Equals ("yes"))
                             {
-                                // The player only exists if the low-credit warning played during
-                                // this call.
+                                // The player only exists once the low-credit warning has played,
+                                // in this call or an earlier one.
                                 if (player != null)
                                 {
                                     // Muting before Stop keeps the warning from being heard even

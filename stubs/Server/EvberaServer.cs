@@ -53,14 +53,15 @@ namespace Evbera.Server
 
         public void Start()
         {
-            if (ciclo != null && !ciclo.IsCompleted) return;
             if (!listener.IsListening) listener.Start();
-            ciclo = Ascolta();
+            if (ciclo == null || ciclo.IsCompleted) ciclo = Ascolta();
         }
 
+        /// <summary>Stops listening and waits for the loop to end, so that Start listens again at once.</summary>
         public void Stop()
         {
             if (listener.IsListening) listener.Stop();
+            ciclo?.Wait();
         }
 
         public void Dispose()

@@ -391,6 +391,7 @@ namespace Evbera
                         messaggio = "Server error. We apologize for the inconvenience, the server will be restored as soon as possible";
                     }
 
+                    CrossSettings.Current.AddOrUpdateValue("isMessage", true);
                     CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                     await Navigation.PushPopupAsync(new MessaggiPopupPage());
 

@@ -461,8 +461,7 @@ namespace Evbera
                         messaggio = "Server error. We apologize for the inconvenience, the server will be restored as soon as possible";
                     }
 
-                    // Unlike the connection-error paths, "isMessage" is not set in this method;
-                    // the popup relies on whatever value is already stored.
+                    CrossSettings.Current.AddOrUpdateValue("isMessage", true);
                     CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                     await Navigation.PushPopupAsync(new MessaggiPopupPage());
 

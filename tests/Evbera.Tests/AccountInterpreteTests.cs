@@ -12,16 +12,6 @@ namespace Evbera.Tests
 {
     public class AccountInterpreteTests
     {
-        public static string NuovaEmail() => "interprete-" + Guid.NewGuid().ToString("N") + "@example.it";
-
-        /// <summary>A form posted to the server as the app posts it (the setup of a test).</summary>
-        public static string Posta(string pagina, params (string, string)[] campi)
-        {
-            using var http = new HttpClient();
-            var corpo = new FormUrlEncodedContent(campi.Select(c => new KeyValuePair<string, string>(c.Item1, c.Item2)));
-            return http.PostAsync(Telefono.Server.Url + pagina, corpo).Result.Content.ReadAsStringAsync().Result;
-        }
-
         /// <summary>An interpreter already signed up (Inglese, specialisation "Traduttore"): the id.</summary>
         public static string Iscritto(string email, string password = "segreta1") => Posta("iscrizione_interprete.php",
             ("codiceFiscale", "RSSMRA80A41H501X"), ("nome", "Maria"), ("cognome", "Rossi"), ("nazione", "Italia"),
@@ -32,34 +22,7 @@ namespace Evbera.Tests
             ("linguaMadre", "Italiano"), ("specializzazione", "2"), ("linguaInterpretata", "Inglese"),
             ("linguaSettoriale", "legale")).Split('|')[0];
 
-        static int Concessi() => new[]
-        {
-            CrossPermissions.Current.CheckPermissionStatusAsync<PhonePermission>().Result,
-            CrossPermissions.Current.CheckPermissionStatusAsync<LocationPermission>().Result,
-            CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>().Result,
-            CrossPermissions.Current.CheckPermissionStatusAsync<MicrophonePermission>().Result,
-        }.Count(s => s == Plugin.Permissions.Abstractions.PermissionStatus.Granted);
-
-        /// <summary>Taps as a user does: again after each permission the phone asked for and was allowed.</summary>
-        public static void ToccaConPermessi(View vista)
-        {
-            int prima;
-            do
-            {
-                prima = Concessi();
-                Tocca(vista);
-            } while (Concessi() > prima);
-        }
-
         public static void Invia(object pagina) => ToccaConPermessi(Vista<View>(pagina, "frameInvia"));
-
-        /// <summary>The message shown, read and closed as a user does.</summary>
-        public static string Messaggio()
-        {
-            var testo = AttendiMessaggio();
-            Tocca(Popup, "imgClosePopup");
-            return testo;
-        }
 
         public static AccediInterpretePage ApriAccesso()
         {
@@ -233,15 +196,5 @@ namespace Evbera.Tests
             Attendi(() => Schermata is AreaRiservataInterpretePage);
         }
 
-        /// <summary>The first view under the root that meets the condition (for views the XAML leaves unnamed).</summary>
-        public static T Trova<T>(Element radice, Func<T, bool> condizione) where T : Element => Loop.Invoke(() => Cerca(radice, condizione));
-
-        static T Cerca<T>(Element e, Func<T, bool> condizione) where T : Element
-        {
-            if (e is T t && condizione(t)) return t;
-            foreach (var figlio in ((IElementController)e).LogicalChildren)
-                if (Cerca(figlio, condizione) is T trovato) return trovato;
-            return null;
-        }
     }
 }

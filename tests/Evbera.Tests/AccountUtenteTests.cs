@@ -34,19 +34,13 @@ namespace Evbera.Tests
             Loop.AdvanceTime(TimeSpan.Zero);
         }
 
-        /// <summary>Taps INVIA until the form is sent: while a permission is missing, a tap only asks for it.</summary>
         static string Invia(IscrizioneUtentePage pagina)
         {
-            var attesa = Vista<ActivityIndicator>(pagina, "activityIndicator");
-            for (int tocchi = 0; tocchi < 5 && Loop.Invoke(() => Popup == null && !attesa.IsRunning); tocchi++)
-            {
-                Tocca(pagina, "frameInvia");
-                Loop.AdvanceTime(TimeSpan.Zero);
-            }
+            ToccaConPermessi(Vista<View>(pagina, "frameInvia"));
             return AttendiMessaggio();
         }
 
-        static void Chiudi() => Tocca(Popup, "ClosePopup");
+        static void Chiudi() => Tocca(Popup, "imgClosePopup");
 
         /// <summary>A user signed up through the page; returns the card number shown.</summary>
         static string Iscrivi(string email)
@@ -57,8 +51,6 @@ namespace Evbera.Tests
             Chiudi();
             return Testo(pagina, "lblCarta");
         }
-
-        static string NuovaEmail() => Guid.NewGuid().ToString("N") + "@example.org";
 
         static AccediUtentePage ApriAccesso()
         {
@@ -134,13 +126,11 @@ namespace Evbera.Tests
             Compila(pagina, NuovaEmail(), telefono: "333 123");
             Scrivi(pagina, "enNickname", "");
             Tocca(pagina, "frameInvia");
-            Assert.Equal("Devi inserire il nickname", AttendiMessaggio());
-            Chiudi();
+            Assert.Equal("Devi inserire il nickname", Messaggio());
 
             Scrivi(pagina, "enNickname", "Mario");
             Tocca(pagina, "frameInvia");
-            Assert.Equal("Il numero di telefono deve contenere solo cifre", AttendiMessaggio());
-            Chiudi();
+            Assert.Equal("Il numero di telefono deve contenere solo cifre", Messaggio());
 
             // After the terms popup, an empty phone still gets its message.
             Tocca(pagina, "lblAccettoClausole");
@@ -216,8 +206,7 @@ namespace Evbera.Tests
 
             Loop.Invoke(() => Plugin.Settings.CrossSettings.Current.AddOrUpdateValue("idUtente", "1"));
             Tocca(pagina, "SOS");
-            Assert.Equal("Questa funzionalità verrà aggiunta in un prossimo aggiornamento", AttendiMessaggio());
-            Chiudi();
+            Assert.Equal("Questa funzionalità verrà aggiunta in un prossimo aggiornamento", Messaggio());
 
             Tocca(pagina, "imgBanner");
             Attendi(() => Popup is MessaggiPopupPage popup && popup.GetWvPaypal.IsVisible);

@@ -19,13 +19,6 @@ namespace Evbera.Tests
     /// <summary>What the other screens and the other phones send first, through the server's own endpoints.</summary>
     static class Banco
     {
-        public static string Posta(string pagina, params (string, string)[] campi)
-        {
-            using var http = new HttpClient();
-            var corpo = new FormUrlEncodedContent(campi.Select(c => new KeyValuePair<string, string>(c.Item1, c.Item2)));
-            return http.PostAsync(Telefono.Server.Url + pagina, corpo).Result.Content.ReadAsStringAsync().Result;
-        }
-
         /// <summary>A registered user whose top-up has been paid: id and card number.</summary>
         public static (string Id, string Carta) NuovoUtente(string ricarica = "10")
         {
@@ -192,8 +185,7 @@ namespace Evbera.Tests
                 ("prefisso", "+39"), ("telefono", "3331234567"), ("tipoServizio", "Parla per me"));
             var pagina = Mostra<RichiestaServizioPage>();
             Scegli(pagina, "piLinguaRichiesta", "Inglese");
-            // One tap per permission still to allow, then the request goes.
-            for (int i = 0; i < 5 && Impostazione("linguaRichiesta") == ""; i++) Tocca(pagina, "frameInvia");
+            ToccaConPermessi(Vista<Xamarin.Forms.View>(pagina, "frameInvia"));
             Attendi(() => Impostazione("messaggio") == "Riceverai a breve una chiamata dal numero +390000000000.");
             Assert.Equal("0.83", Impostazione("costoServizio"));
             int termina = Richieste("termina_chiamata.php");
@@ -219,7 +211,7 @@ namespace Evbera.Tests
             Scegli(pagina, "piLinguaRichiesta", "Inglese");
             Scegli(pagina, "piLinguaSettoriale", "medicina");
 
-            for (int i = 0; i < 5 && Impostazione("linguaRichiesta") == ""; i++) Tocca(pagina, "frameInvia");
+            ToccaConPermessi(Vista<Xamarin.Forms.View>(pagina, "frameInvia"));
 
             Assert.Equal("0.95", Impostazione("costoServizio"));
             Attendi(() => Impostazione("messaggio").StartsWith("Riceverai"));

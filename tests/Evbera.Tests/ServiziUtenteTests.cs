@@ -12,17 +12,12 @@ namespace Evbera.Tests
 {
     public class ServiziUtenteTests
     {
-        static readonly HttpClient http = new HttpClient();
-
-        static string Posta(string pagina, params (string, string)[] campi) => http.PostAsync(Telefono.Server.Url + pagina,
-            new FormUrlEncodedContent(campi.ToDictionary(c => c.Item1, c => c.Item2))).Result.Content.ReadAsStringAsync().Result;
-
         /// <summary>Un utente iscritto dal server, con la carta ricaricata e pagata; il telefono ha le impostazioni che il login scrive e i permessi già dati.</summary>
         static (string chiave, object valore)[] Utente(string credito, string creditoSulTelefono = null)
         {
             var dati = Posta("iscrizione_utente.php", ("email", Guid.NewGuid() + "@prova.it"), ("password", "segreta"), ("nickname", "Mario"),
                 ("prefisso", "+39"), ("telefono", "3331234567"), ("linguaMadre", "Italiano")).Split('|');
-            http.GetStringAsync(Telefono.Server.Url + "paypal.php?numeroCarta=" + dati[1] + "&amount=" + credito).Wait();
+            Posta("paypal.php", ("numeroCarta", dati[1]), ("amount", credito));
             Archivio.ConfermaPagamento(dati[1]);
             CrossPermissions.Current.RequestPermissionAsync<PhonePermission>();
             CrossPermissions.Current.RequestPermissionAsync<LocationPermission>();
@@ -31,14 +26,6 @@ namespace Evbera.Tests
             return new (string, object)[] { ("accettaPrivacy", "yes"), ("idUtente", dati[0]), ("numeroCarta", dati[1]),
                 ("creditoCarta", creditoSulTelefono ?? credito), ("prefisso", "+39"), ("telefono", "3331234567"),
                 ("nickname", "Mario"), ("utente", "yes"), ("loginType", "utente") };
-        }
-
-        /// <summary>Il testo del messaggio mostrato, poi chiuso come fa l'utente.</summary>
-        static string Messaggio()
-        {
-            string testo = AttendiMessaggio();
-            Tocca(((MessaggiPopupPage)Popup).GetImgClosePopup);
-            return testo;
         }
 
         static RichiestaServizioPage Richiesta(string servizio, string credito = "5.00", string creditoSulTelefono = null)

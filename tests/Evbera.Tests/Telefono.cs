@@ -1,14 +1,17 @@
 // The phone the tests use: the app on the Android stand-in, with the server started in-process.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.OS;
 using Evbera.Droid;
 using Evbera.Server;
+using Plugin.Permissions;
 using Plugin.Settings;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
@@ -22,6 +25,7 @@ namespace Evbera.Tests
     static class Telefono
     {
         public static readonly EvberaServer Server;
+        static readonly HttpClient http = new HttpClient();
 
         static Telefono()
         {
@@ -114,6 +118,50 @@ namespace Evbera.Tests
 
         /// <summary>Waits for what the phone shows next (a reply of the server comes back on the loop).</summary>
         public static void Attendi(Func<bool> condizione) => Assert.True(Loop.WaitUntil(condizione, TimeSpan.FromSeconds(20)));
+
+        /// <summary>A form posted to the server as the app posts it (a test's setup, or what another phone did).</summary>
+        public static string Posta(string pagina, params (string, string)[] campi) => http.PostAsync(Server.Url + pagina,
+            new FormUrlEncodedContent(campi.Select(c => new KeyValuePair<string, string>(c.Item1, c.Item2)))).Result.Content.ReadAsStringAsync().Result;
+
+        public static string NuovaEmail() => Guid.NewGuid().ToString("N") + "@example.org";
+
+        static int Concessi() => new[]
+        {
+            CrossPermissions.Current.CheckPermissionStatusAsync<PhonePermission>().Result,
+            CrossPermissions.Current.CheckPermissionStatusAsync<LocationPermission>().Result,
+            CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>().Result,
+            CrossPermissions.Current.CheckPermissionStatusAsync<MicrophonePermission>().Result,
+        }.Count(s => s == Plugin.Permissions.Abstractions.PermissionStatus.Granted);
+
+        /// <summary>Taps as a user does: again after each permission the phone asked for and was allowed.</summary>
+        public static void ToccaConPermessi(View vista)
+        {
+            int prima;
+            do
+            {
+                prima = Concessi();
+                Tocca(vista);
+            } while (Concessi() > prima);
+        }
+
+        /// <summary>The first view under the root that meets the condition (for views the XAML leaves unnamed).</summary>
+        public static T Trova<T>(Element radice, Func<T, bool> condizione) where T : Element => Loop.Invoke(() => Cerca(radice, condizione));
+
+        static T Cerca<T>(Element e, Func<T, bool> condizione) where T : Element
+        {
+            if (e is T t && condizione(t)) return t;
+            foreach (var figlio in ((IElementController)e).LogicalChildren)
+                if (Cerca(figlio, condizione) is T trovato) return trovato;
+            return null;
+        }
+
+        /// <summary>The message shown, read and closed as a user does.</summary>
+        public static string Messaggio()
+        {
+            var testo = AttendiMessaggio();
+            Tocca(Popup, "imgClosePopup");
+            return testo;
+        }
 
         /// <summary>Waits for the message popup and returns its text.</summary>
         public static string AttendiMessaggio()

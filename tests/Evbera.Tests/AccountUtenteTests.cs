@@ -97,7 +97,7 @@ namespace Evbera.Tests
         }
 
         [Fact]
-        public void IscrizioneUtente_MostraLaCartaESalvaLUtente()
+        public void IscrizioneUtenteMostraLaCartaESalvaLUtente()
         {
             var email = NuovaEmail();
             var pagina = ApriIscrizione();
@@ -120,7 +120,7 @@ namespace Evbera.Tests
         }
 
         [Fact]
-        public void IscrizioneUtente_UnCampoMancanteONonValidoDaIlSuoMessaggio()
+        public void IscrizioneUtenteUnCampoMancanteONonValidoDaIlSuoMessaggio()
         {
             var pagina = ApriIscrizione();
             Compila(pagina, NuovaEmail(), telefono: "333 123");
@@ -142,7 +142,7 @@ namespace Evbera.Tests
         }
 
         [Fact]
-        public void AccessoUtente_ConLaCartaDellIscrizioneApreLaRicarica()
+        public void AccessoUtenteConLaCartaDellIscrizioneApreLaRicarica()
         {
             var email = NuovaEmail();
             var carta = Iscrivi(email);
@@ -160,7 +160,7 @@ namespace Evbera.Tests
         }
 
         [Fact]
-        public void AccessoUtente_SenzaCartaOConPasswordErrataDaIlSuoMessaggio()
+        public void AccessoUtenteSenzaCartaOConPasswordErrataDaIlSuoMessaggio()
         {
             var carta = Iscrivi(NuovaEmail());
             var pagina = ApriAccesso();
@@ -171,7 +171,7 @@ namespace Evbera.Tests
         }
 
         [Fact]
-        public void RecuperoCredenziali_UnaNuovaPasswordValeAlProssimoAccesso()
+        public void RecuperoCredenzialiUnaNuovaPasswordValeAlProssimoAccesso()
         {
             var email = NuovaEmail();
             var carta = Iscrivi(email);
@@ -198,7 +198,7 @@ namespace Evbera.Tests
         }
 
         [Fact]
-        public void SOSEBanner_ApronoIlLoroPopup()
+        public void SOSEBannerApronoIlLoroPopup()
         {
             var pagina = ApriAccesso();
             Tocca(pagina, "SOS");
@@ -215,7 +215,7 @@ namespace Evbera.Tests
         }
 
         [Fact]
-        public void AccessoUtente_ConIlServerSpentoDaErroreDiConnessione()
+        public void AccessoUtenteConIlServerSpentoDaErroreDiConnessione()
         {
             var pagina = ApriAccesso();
             Telefono.Server.Stop();

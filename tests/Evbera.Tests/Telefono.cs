@@ -100,16 +100,9 @@ namespace Evbera.Tests
         public static void Tocca(object pagina, string nome)
         {
             var campo = pagina.GetType().GetField(nome, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            Tocca(campo != null ? (View)campo.GetValue(pagina) : Loop.Invoke(() => ConGestore((Element)pagina, nome)));
-        }
-
-        static View ConGestore(Element elemento, string gestore)
-        {
-            if (elemento is View vista && vista.GestureRecognizers.OfType<TapGestureRecognizer>().Any(tap =>
+            Tocca(campo != null ? (View)campo.GetValue(pagina) : Trova<View>((Element)pagina, vista => vista.GestureRecognizers.OfType<TapGestureRecognizer>().Any(tap =>
                 ((Delegate)typeof(TapGestureRecognizer).GetField("Tapped", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tap))
-                    ?.GetInvocationList().Any(d => d.Method.Name == gestore) == true))
-                return vista;
-            return ((IElementController)elemento).LogicalChildren.Select(figlio => ConGestore(figlio, gestore)).FirstOrDefault(v => v != null);
+                    ?.GetInvocationList().Any(d => d.Method.Name == nome) == true)));
         }
 
         public static string Testo(object pagina, string nome) => Loop.Invoke(() => Vista<Label>(pagina, nome).Text);

@@ -97,6 +97,10 @@ namespace Obnoro.CCheck
 
 			//At the end we need to add it to the view 
 			Content = backStack;
+
+			//The default colours raise no change, so we give them here
+			OnPropertyChanged ("CheckColor");
+			OnPropertyChanged ("Backcolor");
 		}
 
 		/// <summary>

@@ -46,6 +46,9 @@ namespace Evbera.Tests
             Loop.AdvanceTime(TimeSpan.Zero);
 
             var riquadro = (Frame)check.Content;
+            // The default colours: a white box, filled and ticked in blue.
+            var riempimento = (StackLayout)riquadro.Content;
+            Assert.Equal((Color.White, Color.Blue, Color.Blue), Loop.Invoke(() => (riquadro.BackgroundColor, riempimento.BackgroundColor, ((Label)riempimento.Children[0]).TextColor)));
             Tocca(riquadro);
             Loop.AdvanceTime(TimeSpan.Zero);
 

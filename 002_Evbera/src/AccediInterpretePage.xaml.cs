@@ -73,7 +73,7 @@ namespace Evbera
             }
             else if (linguaDevice.Equals("ru"))
             {
-                lblAppName.Text = "Rовори за меня";
+                lblAppName.Text = "Говори за меня";
                 lblAccediComeInterprete.Text = "Войти как переводчик";
                 lblEmail.Text = "электронная почта";
                 lblPassword.Text = "пароль";
@@ -781,9 +781,9 @@ namespace Evbera
             CrossSettings.Current.AddOrUpdateValue("isMessage", true);
             // WebClient raises this handler through the synchronization context captured when
             // UploadValuesAsync was called, so the UI updates below run on the UI thread. If the
-            // upload failed or was cancelled, reading e.Result throws and none of the branches
-            // below run.
-            string response = System.Text.Encoding.UTF8.GetString(e.Result);
+            // upload failed or was cancelled, its error is read as an "error: ..." reply and
+            // takes the first branch below.
+            string response = e.Error == null ? System.Text.Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
             // The order of these checks matters. A response containing the lowercase text "error"
             // anywhere is treated as a server error before any other test. The match is
             // case-sensitive, so "Error" falls through to the later branches.

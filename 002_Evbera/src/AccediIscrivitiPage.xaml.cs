@@ -86,7 +86,7 @@ namespace Evbera
                 }
                 else if (linguaDevice.Equals("ru"))
                 {
-                    lblAppName.Text = "Rовори за меня";
+                    lblAppName.Text = "Говори за меня";
                     lblAccedi.Text = "войти";
                     lblIscriviti.Text = "Зарегистрироваться";
                 }

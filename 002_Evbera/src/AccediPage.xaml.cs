@@ -69,7 +69,7 @@ namespace Evbera
 
             else if (linguaDevice.Equals("ru"))
             {
-                lblAppName.Text = "Rовори за меня";
+                lblAppName.Text = "Говори за меня";
                 lblAccediCome.Text = "Войти как";
                 lblInterprete.Text = "переводчик";
                 lblUtente.Text = "пользователь";

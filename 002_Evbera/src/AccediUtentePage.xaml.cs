@@ -73,7 +73,7 @@ namespace Evbera
             }
             else if (linguaDevice.Equals("ru"))
             {
-                lblAppName.Text = "Rовори за меня";
+                lblAppName.Text = "Говори за меня";
                 lblAccediComeUtente.Text = "Войти как пользователь";
                 lblNumeroCarta.Text = "hомер карты";
                 lblPassword.Text = "пароль";
@@ -224,9 +224,9 @@ namespace Evbera
             var statusPermissionLocation = await CrossPermissions.Current.CheckPermissionStatusAsync<LocationPermission>();
             var statusPermissionStorage = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
             var statusPermissionMicrophone = await CrossPermissions.Current.CheckPermissionStatusAsync<MicrophonePermission>();
-            // Emptiness is checked before trimming. A card number made only of spaces passes this
-            // check and is sent as an empty string after the Trim further down.
-            if (string.IsNullOrEmpty(numeroCarta))
+            // A card number made only of spaces counts as empty, since the Trim further down
+            // would send it as an empty string.
+            if (string.IsNullOrWhiteSpace(numeroCarta))
             {
                 CrossSettings.Current.AddOrUpdateValue("isMessage", true); //attivo il messaggio di testo in popup
                 if (linguaDevice.Equals("it"))
@@ -719,9 +719,9 @@ namespace Evbera
             // This is set before the reply is examined, so it is also set on a successful login,
             // where no popup follows.
             CrossSettings.Current.AddOrUpdateValue("isMessage", true); //attivo il messaggio di testo in popup
-            // e.Result can only be read when the upload finished without error or cancellation.
-            // Reading it otherwise throws.
-            string response = System.Text.Encoding.UTF8.GetString(e.Result);
+            // e.Result can only be read when the upload finished without error or cancellation;
+            // otherwise the error is read as an "error: ..." reply, which takes the server-error branch.
+            string response = e.Error == null ? System.Text.Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
             // The server's Italian text must match exactly, character for character. The user then
             // sees it translated into the device language.
             if (response.Equals("Numero Carta e/o password errati"))

@@ -333,7 +333,7 @@ namespace Evbera
 		void InviaDocumentoTradottoCompleted(object sender, UploadValuesCompletedEventArgs e)
 		{
 			lblMessaggio.TextColor = Color.FromHex("ff7514");
-			var JsonString = Encoding.UTF8.GetString(e.Result);
+			var JsonString = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 			// Any reply that contains "error" (case-sensitive) counts as a server failure and is
 			// reported. This test comes before the exact matches below, so an exact reply that
 			// contained "error" would never reach them.

@@ -204,7 +204,7 @@ namespace Evbera
 		/// </summary>
 		async void GetInterpreteCompleted(object sender, UploadValuesCompletedEventArgs e)
 		{
-			string response = Encoding.UTF8.GetString(e.Result);
+			string response = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 
 			// Any response containing the substring "error" anywhere is treated as a server
 			// failure. This includes a successful record whose text happens to contain that word,
@@ -258,6 +258,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("isMessage", true);
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio); 
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
+                activityIndicator.IsRunning = false;
 
                 string lingua = linguaDevice + " - " + CultureInfo.CurrentCulture.DisplayName;
                 // The whole raw response is appended to the report, so the server's error text

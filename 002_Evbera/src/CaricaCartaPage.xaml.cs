@@ -74,7 +74,7 @@ namespace Evbera
             }
             else if (linguaDevice.Equals("ru"))
             {
-                lblAppName.Text = "Rовори за меня";
+                lblAppName.Text = "Говори за меня";
                 lblRicaricaCarta.Text = "загрузка кредитной карты";
                 lblCreditoAttualeText.Text = "актуальный счет на кредитной карте";
                 lblAggiungiCredito.Text = "добавлять";
@@ -614,9 +614,9 @@ namespace Evbera
             // "isMessage" is set before the response is examined, so it is already true even on
             // the success path.
             CrossSettings.Current.AddOrUpdateValue("isMessage", true);
-            // e.Result throws if the upload failed or was cancelled, so a network error here is
-            // not turned into a user message.
-            string response = Encoding.UTF8.GetString(e.Result);
+            // A failed or cancelled upload has no result: its error is read as an "error: ..."
+            // reply, so a network error here gets the server-error message.
+            string response = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
             // Any response containing "error" counts as a failure. Anything else is taken as the
             // new balance text and is both shown and saved unchanged.
             if (response.Contains("error"))
@@ -661,9 +661,9 @@ namespace Evbera
             }
             else
             {
-                // The saved value has no "€" added, but the constructor adds it when it shows
-                // "creditoCarta". Right after an update the label shows only what the server sent.
-                lblCreditoAttuale.Text = response;
+                // The saved value has no "€" added; the label adds it, as the constructor does
+                // when it shows "creditoCarta".
+                lblCreditoAttuale.Text = response + "€";
                 CrossSettings.Current.AddOrUpdateValue("creditoCarta", response);
             }
             frameInvia.BackgroundColor = Color.White;

@@ -63,7 +63,7 @@ namespace Evbera
             }
             else if (linguaDevice.Equals("ru"))
             {
-                lblAppName.Text = "Rовори за меня";
+                lblAppName.Text = "Говори за меня";
                 lblTitolo.Text = "Спасибо, что воспользовались услугами Rовори за меня";
                 lblDurataChiamataText.Text = "Продолжительность звонка";
                 lblCostoChiamataText.Text = "Стоимость звонка";

@@ -83,7 +83,7 @@ namespace Evbera
             }
             else if (linguaDevice.Equals("ru"))
             {
-                lblAppName.Text = "Rовори за меня";
+                lblAppName.Text = "Говори за меня";
 
                 lblIscrivitiCome.Text = "Зарегистрируйтесь как";
 

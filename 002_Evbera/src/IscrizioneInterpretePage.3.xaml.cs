@@ -19,7 +19,7 @@ namespace Evbera
             CrossSettings.Current.AddOrUpdateValue("isMessage", true);
 
             //Leggo il risultato dell'inserimento
-            string risultato = Encoding.UTF8.GetString(e.Result);
+            string risultato = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 
             //Ho trovato un interprete con email uguale
             if (risultato.Equals("Interprete esistente"))
@@ -197,8 +197,16 @@ namespace Evbera
                 //Invio la richiesta web all'indirizzo restituito nella risposta
                 HttpWebRequest wReq = (HttpWebRequest)WebRequest.Create(id[2]);
                 // GetResponse sends the request and waits for it. The response object is not read
-                // further here.
-                HttpWebResponse wResp = (HttpWebResponse)wReq.GetResponse();
+                // further here, only closed; a failed request is let go, so the popup and the
+                // button reset below still run.
+                try
+                {
+                    HttpWebResponse wResp = (HttpWebResponse)wReq.GetResponse();
+                    wResp.Close();
+                }
+                catch (WebException)
+                {
+                }
             }
 
             //Memorizzo il messaggio per poi mostrarlo nel popup

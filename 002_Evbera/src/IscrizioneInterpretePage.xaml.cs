@@ -118,9 +118,9 @@ namespace Evbera
                     // Combines the device language code and the current culture's display name,
                     // giving a value such as "IT - Italian (Italy)".
                     string linguaDeviceNazione = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
-                    string email = enEmail.Text;
-                    // Assumes the email field is not null; the address is normalized only for the
-                    // report.
+                    // An email field not typed in yet is null and reported as empty; the address
+                    // is normalized only for the report.
+                    string email = enEmail.Text ?? "";
                     email = email.ToLower().Trim();
 
                     Utils.InviaErrore("Un interprete ha riscontrato un errore di connessione<br><br>" +
@@ -139,9 +139,9 @@ namespace Evbera
             // stored message.
             CrossSettings.Current.AddOrUpdateValue("isMessage", true);
 
-            // e.Result throws if the upload failed or was cancelled, so transport errors end here
-            // rather than in the "error" branch.
-            string response = Encoding.UTF8.GetString(e.Result);
+            // A failed or cancelled upload has no result: its error is read as an "error: ..."
+            // reply, so transport errors end in the "error" branch.
+            string response = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
             // Any response containing "error" counts as a server failure; otherwise the whole body
             // is taken as the language name.
             if (response.Contains("error"))

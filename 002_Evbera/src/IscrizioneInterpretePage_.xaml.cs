@@ -158,7 +158,7 @@ namespace Evbera
             {
                 // The label texts and list strings in each branch are shown exactly as written.
                 // Nothing here looks them up or validates them.
-                lblAppName.Text = "Rовори за меня";
+                lblAppName.Text = "Говори за меня";
                 lblIscrivitiInterprete.Text = "Зарегистрируйтесь как переводчик";
                 lblCodiceFiscale.Text = "налоговый номер";
                 lblNome.Text = "имя";

@@ -23,13 +23,13 @@ namespace Evbera
             // Set before branching so every outcome of this handler opens the popup in message
             // mode; the terms and banner handlers set it to false.
             CrossSettings.Current.AddOrUpdateValue("isMessage", true);
-            // e.Result throws if the upload failed or was cancelled, so a network failure never
-            // reaches the branches below. The bytes are decoded as UTF-8.
-            string result = System.Text.Encoding.UTF8.GetString(e.Result);
+            // A failed or cancelled upload has no result: its error is read as an "error: ..."
+            // reply, so a network failure takes the error branch. The bytes are decoded as UTF-8.
+            string result = e.Error == null ? System.Text.Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
             // Contains, not Equals: any reply holding the substring "error" anywhere
             // (case-sensitive) takes this branch, and it is tested before the exact-match replies
-            // below.
-            if (result.Contains("error"))
+            // below. So does any other reply without the five fields of a registration.
+            if (result.Contains("error") || (result.Split('|').Length < 5 && !result.Equals("Utente presente in archivio") && !result.Equals("Errore invio email")))
             {
                 //apro popup modale messaggio
                 if (linguaDevice.Equals("it"))
@@ -179,9 +179,8 @@ namespace Evbera
             }
             else
             {
-                // Reached for any reply that is not "error", "Utente presente in archivio" or
-                // "Errore invio email", so the flag is set before the reply's shape has been
-                // checked.
+                // Reached only for a reply of five fields that is not "error", "Utente presente
+                // in archivio" or "Errore invio email".
                 CrossSettings.Current.AddOrUpdateValue("utente", "yes");
                 if (linguaDevice.Equals("it"))
                 {
@@ -228,9 +227,8 @@ namespace Evbera
                     messaggio = "The registration was successful";
                 }
                 // A success reply is read as pipe-separated fields: 0 id, 1 card number, 2
-                // services phone, 3 phone, 4 a URL. A reply with fewer than five fields throws
-                // IndexOutOfRangeException here, after "utente" is already set to "yes" and before
-                // the popup is shown or the button is restored.
+                // services phone, 3 phone, 4 a URL. A reply with fewer than five fields took the
+                // error branch above.
                 string[] totRowsTables = result.Split(new Char[] { '|' });
                 // Kept in settings so other screens, such as SOS below, can tell a registered user
                 // exists.
@@ -244,12 +242,19 @@ namespace Evbera
                 frameCarta.IsVisible = true;
                 var newUrlTraffico = totRowsTables[4];
                 // The URL comes from the server reply. The request is sent only for its side
-                // effect; the response is not read or disposed.
+                // effect; the response is not read, only closed.
                 var req = (HttpWebRequest)HttpWebRequest.Create(newUrlTraffico);
-                // GetResponse blocks the calling thread until the server answers, and throws
-                // WebException on a failed status or connection, which would skip the popup and
-                // the button reset below.
-                HttpWebResponse resSist = (HttpWebResponse)req.GetResponse();
+                // GetResponse blocks the calling thread until the server answers. Its WebException
+                // on a failed status or connection is let go, so the popup and the button reset
+                // below still run: the registration itself is done.
+                try
+                {
+                    HttpWebResponse resSist = (HttpWebResponse)req.GetResponse();
+                    resSist.Close();
+                }
+                catch (WebException)
+                {
+                }
             }
             // The popup reads the text from settings rather than receiving it directly, so this
             // write must happen before the push.
@@ -342,6 +347,7 @@ namespace Evbera
             messaggiPopupPage.GetSlRecuperaCarta.IsVisible = false;
             messaggiPopupPage.GetSlRecuperaPassword.IsVisible = false;
             messaggiPopupPage.GetBtnInvia.IsVisible = false;
+            messaggiPopupPage.GetWvPaypal.IsVisible = false;
             HtmlWebViewSource bodyHtmlWebViewSource = new HtmlWebViewSource();
             StringBuilder testoSb = new StringBuilder("");
             // Only Italian has its own terms text; every other language, Spanish and French

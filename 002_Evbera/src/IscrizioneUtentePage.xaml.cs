@@ -127,7 +127,7 @@ namespace Evbera
             else if (linguaDevice.Equals("ru")) // Russia
             {
                 //Titoli
-                lblAppName.Text = "Rовори за меня";
+                lblAppName.Text = "Говори за меня";
                 lblIscrivitiUtente.Text = "Зарегистрируйтесь как пользователь";
                 lblCodiceFiscale.Text = "налоговый номер";
                 lblNickname.Text = "прозвище";

@@ -40,7 +40,7 @@ namespace Evbera
 
             else if (linguaDevice.Equals("ru"))
             {
-                lblAppName.Text = "Rовори за меня";
+                lblAppName.Text = "Говори за меня";
             }
 
             else if (linguaDevice.Equals("de"))

@@ -708,7 +708,7 @@ namespace Evbera
 
 		private void RecuperaCredenzialiCompleted(object sender, UploadValuesCompletedEventArgs e)
 		{
-			string responso = System.Text.Encoding.UTF8.GetString(e.Result);
+			string responso = e.Error == null ? System.Text.Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 			if (loginType.Equals("utente"))
 			{
 				if (responso.Equals("Utente non presente in archivio"))

@@ -129,7 +129,7 @@ namespace Evbera
 
         private async void GetInterpreteCompleted(object sender, UploadValuesCompletedEventArgs e)
         {
-            String response = Encoding.UTF8.GetString(e.Result);
+            String response = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 
             if (response.Contains("error"))
             {
@@ -160,6 +160,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
 
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
+                activityIndicator.IsRunning = false;
 
                 string idInterprete = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
                 string lingua = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
@@ -360,7 +361,7 @@ namespace Evbera
         {
             CrossSettings.Current.AddOrUpdateValue("isMessage", true);
 
-            String response = Encoding.UTF8.GetString(e.Result);
+            String response = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 
             if (response.Contains("error"))
             {

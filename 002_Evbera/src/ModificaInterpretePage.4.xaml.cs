@@ -24,9 +24,8 @@ namespace Evbera
 
             // The server reply is decoded as UTF-8 text and then matched against plain strings.
             // The exact sentence is checked first, then any reply containing "error", and anything
-            // else counts as success. e.Result can throw if the upload itself failed, before any
-            // branch runs.
-            String response = Encoding.UTF8.GetString(e.Result);
+            // else counts as success. A failed upload is read as an "error: ..." reply.
+            String response = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 
             // The comparison is exact and case-sensitive, so a reply with extra whitespace or
             // different casing falls through to the later checks.
@@ -203,8 +202,10 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio); //Setto la variabile di conferma o di avviso per l'utente
             }
 
-            // Every branch ends here, so the user always gets a popup after the upload completes.
-            await Navigation.PushPopupAsync(new MessaggiPopupPage());
+            // Every branch ends here, so the user always gets a popup after the upload completes;
+            // the error branch has already shown its own.
+            if (!response.Contains("error"))
+                await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
             //Resetto il bottone inserisci e le variabili
             activityIndicator.IsRunning = false;

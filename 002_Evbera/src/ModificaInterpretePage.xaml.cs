@@ -275,7 +275,7 @@ namespace Evbera
             }
             else if (this.linguaDevice.Equals("ru"))
             {
-                this.lblAppName.Text = "Rовори за меня";
+                this.lblAppName.Text = "Говори за меня";
                 this.lblModificaInterprete.Text = "Редактирование информации";
                 this.lblCodiceFiscale.Text = "налоговый номер";
                 this.lblNome.Text = "имя";

@@ -53,7 +53,7 @@ namespace Evbera
             }
             else if (linguaDevice.Equals("ru"))
             {
-                lblAppName.Text = "Rовори за меня";
+                lblAppName.Text = "Говори за меня";
                 lblRicaricaCarta.Text = "загрузка кредитной карты";
                 lblRichiediServizio.Text = "Запросить услугу";
             }

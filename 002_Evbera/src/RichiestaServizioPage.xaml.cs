@@ -131,7 +131,7 @@ namespace Evbera
             }
             else if (linguaDevice.Equals("ru"))
             {
-                lblAppName.Text = "Rовори за меня";
+                lblAppName.Text = "Говори за меня";
                 lblRichiestaServizio.Text = "Запрос услуги";
                 lblLinguaRichiesta.Text = "востребованный язык";
                 lblLinguaTraduzione.Text = "Язык перевода";
@@ -1565,7 +1565,7 @@ namespace Evbera
         async void InviaCompleted(object sender, UploadValuesCompletedEventArgs e)
         {
             //Estrai dai dati la risposta del server
-            string response = Encoding.UTF8.GetString(e.Result);
+            string response = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 
             // Controlla che non ci siano stati errori dal server
             if (response.Contains("error"))

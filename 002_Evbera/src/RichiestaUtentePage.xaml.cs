@@ -60,7 +60,7 @@ namespace Evbera
             }
             else if (linguaDevice.Equals("ru"))
             {
-                lblAppName.Text = "Rовори за меня";
+                lblAppName.Text = "Говори за меня";
                 lblChiamataInArrivo.Text = "Входящий звонок";
                 lblAccettaChiamata.Text = "Принять вызов чтобы поговорить с пользователем";
             }
@@ -335,9 +335,9 @@ namespace Evbera
 
         private async void GetRichiestaServizioCompleted(object sender, UploadValuesCompletedEventArgs e)
         {
-            // e.Result throws if the upload failed or was cancelled, so a network error after the
-            // test.php check surfaces here rather than as the connection-error popup.
-            String response = UTF8Encoding.UTF8.GetString(e.Result);
+            // A failed or cancelled upload has no result: its error is read as an "error: ..."
+            // reply, so a network error after the test.php check takes the server-error branch.
+            String response = e.Error == null ? UTF8Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 
             // An empty body is ignored entirely, including hiding the activity indicator, so the
             // spinner keeps running when the server returns nothing.

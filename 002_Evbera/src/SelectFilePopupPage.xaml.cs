@@ -166,18 +166,17 @@ namespace Evbera
 				// The picker only runs when storage permission is already granted; after a request
 				// the user has to tap Seleziona again, because this branch is not re-entered once
 				// the request returns.
-				file = await CrossFilePicker.Current.PickFile();
+				file = await CrossFilePicker.Current.PickFile() ?? file;
 
 				// A cancelled pick returns null; file and isDocument then keep their previous
 				// values, so an earlier valid selection can still be sent.
 				if (file != null)
 				{
 					//	controllo se il "tipo" di documento è tra quelli permessi
-					var estensione = Path.GetExtension(file.FileName);
+					var estensione = Path.GetExtension(file.FileName).ToLower();
 
-					// The comparison is exact and case-sensitive, so "report.PDF" or "notes.Txt"
-					// fall into the not-allowed branch; a name with no extension gives an empty
-					// string, which also fails every check.
+					// The extension is compared in lower case, so "report.PDF" is allowed too; a
+					// name with no extension gives an empty string, which fails every check.
 					if (estensione.Equals(".pdf") || estensione.Equals(".docx") || estensione.Equals(".txt"))
 					{
 						this.lblMessaggio.TextColor = Color.Black;
@@ -399,7 +398,7 @@ namespace Evbera
 		private void InviaDocumentoCompleted(object sender, UploadValuesCompletedEventArgs e)
 		{
 			//	recupero la risposta
-			var result = Encoding.UTF8.GetString(e.Result);
+			var result = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 			//	controllo se c'è stato un errore
 			if (result.Contains("error"))
 			{

@@ -40,14 +40,10 @@ namespace Evbera
             {
                 lblAppName.Text = "Habla por mi";
                 lblRichiestaServizio.Text = "Solicitud de servicio";
-                // This sets the value label, not lblLinguaRichiestaText, and lines 246 to 249
-                // replace it with the stored values anyway, so for all languages
-                // lblLinguaRichiestaText, lblGenereInterpreteText and lblTelefonoText keep their
-                // Italian XAML text. The same happens in every language branch.
-                lblLinguaRichiesta.Text = "Idioma requerido";
+                lblLinguaRichiestaText.Text = "Idioma requerido";
                 lblSettore.Text = "Sector";
-                lblGenereInterprete.Text = "Género del intérprete";
-                lblTelefono.Text = "Teléfono";
+                lblGenereInterpreteText.Text = "Género del intérprete";
+                lblTelefonoText.Text = "Teléfono";
                 lblRegistrazione.Text = "Registro";
                 lblInterpreteInLinea.Text = "Intérprete en línea";
                 lblAccettaChiamata.Text = "Acepte la llamada telefónica para hablar con el intérprete";
@@ -56,10 +52,10 @@ namespace Evbera
             {
                 lblAppName.Text = "Parle pour moi";
                 lblRichiestaServizio.Text = "Demande de service";
-                lblLinguaRichiesta.Text = "Langue requise";
+                lblLinguaRichiestaText.Text = "Langue requise";
                 lblSettore.Text = "Secteur";
-                lblGenereInterprete.Text = "Genre de l'interprète";
-                lblTelefono.Text = "Téléphone";
+                lblGenereInterpreteText.Text = "Genre de l'interprète";
+                lblTelefonoText.Text = "Téléphone";
                 lblRegistrazione.Text = "Enregistrement";
                 lblInterpreteInLinea.Text = "Interprète en ligne";
                 lblAccettaChiamata.Text = "Accepter l'appel téléphonique pour parler avec l'interprète";
@@ -68,10 +64,10 @@ namespace Evbera
             {
                 lblAppName.Text = "Falar para mim";
                 lblRichiestaServizio.Text = "Pedido de serviço";
-                lblLinguaRichiesta.Text = "Idioma requerido";
+                lblLinguaRichiestaText.Text = "Idioma requerido";
                 lblSettore.Text = "Setor";
-                lblGenereInterprete.Text = "Gênero do intérprete";
-                lblTelefono.Text = "Telefone";
+                lblGenereInterpreteText.Text = "Gênero do intérprete";
+                lblTelefonoText.Text = "Telefone";
                 lblRegistrazione.Text = "Gravação";
                 lblInterpreteInLinea.Text = "Intérprete online";
                 lblAccettaChiamata.Text = "Aceite o telefonema para falar com o intérprete";
@@ -80,36 +76,36 @@ namespace Evbera
             {
                 // All assignments of one language are kept on a single line; the set of labels
                 // matches the multi-line branches above.
-                lblAppName.Text = "Rовори за меня"; lblRichiestaServizio.Text = "Запрос услуги"; lblLinguaRichiesta.Text = "востребованный язык"; lblSettore.Text = "сектор"; lblGenereInterprete.Text = "пол интерпретатора"; lblTelefono.Text = "телефон"; lblRegistrazione.Text = "регистрация"; lblInterpreteInLinea.Text = "Переводчик онлайн"; lblAccettaChiamata.Text = "Принять вызов чтобы поговорить с переводчиком";
+                lblAppName.Text = "Говори за меня"; lblRichiestaServizio.Text = "Запрос услуги"; lblLinguaRichiestaText.Text = "востребованный язык"; lblSettore.Text = "сектор"; lblGenereInterpreteText.Text = "пол интерпретатора"; lblTelefonoText.Text = "телефон"; lblRegistrazione.Text = "регистрация"; lblInterpreteInLinea.Text = "Переводчик онлайн"; lblAccettaChiamata.Text = "Принять вызов чтобы поговорить с переводчиком";
             }
             else if (linguaDevice.Equals("de"))
             {
-                lblAppName.Text = "Sprich für mich"; lblRichiestaServizio.Text = "Serviceanfrage"; lblLinguaRichiesta.Text = "Sprache angefordert"; lblSettore.Text = "Sektor"; lblGenereInterprete.Text = "Gender-dolmetscher"; lblTelefono.Text = "Telefon"; lblRegistrazione.Text = "Anmeldung"; lblInterpreteInLinea.Text = "Dolmetscher online"; lblAccettaChiamata.Text = "Akzeptieren sie den anruf, um mit dem dolmetscher zu sprechen";
+                lblAppName.Text = "Sprich für mich"; lblRichiestaServizio.Text = "Serviceanfrage"; lblLinguaRichiestaText.Text = "Sprache angefordert"; lblSettore.Text = "Sektor"; lblGenereInterpreteText.Text = "Gender-dolmetscher"; lblTelefonoText.Text = "Telefon"; lblRegistrazione.Text = "Anmeldung"; lblInterpreteInLinea.Text = "Dolmetscher online"; lblAccettaChiamata.Text = "Akzeptieren sie den anruf, um mit dem dolmetscher zu sprechen";
             }
             else if (linguaDevice.Equals("ar"))
             {
-                lblAppName.Text = "تكلم معي"; lblRichiestaServizio.Text = "طلب الخدمة"; lblLinguaRichiesta.Text = "اللغة المطلوبة"; lblSettore.Text = "قطاع"; lblGenereInterprete.Text = "مترجم الجنس"; lblTelefono.Text = "هاتف"; lblRegistrazione.Text = "تسجيل"; lblInterpreteInLinea.Text = "مترجم على الانترنت"; lblAccettaChiamata.Text = "اقبل المكالمة للتحدث مع المترجم";
+                lblAppName.Text = "تكلم معي"; lblRichiestaServizio.Text = "طلب الخدمة"; lblLinguaRichiestaText.Text = "اللغة المطلوبة"; lblSettore.Text = "قطاع"; lblGenereInterpreteText.Text = "مترجم الجنس"; lblTelefonoText.Text = "هاتف"; lblRegistrazione.Text = "تسجيل"; lblInterpreteInLinea.Text = "مترجم على الانترنت"; lblAccettaChiamata.Text = "اقبل المكالمة للتحدث مع المترجم";
             }
             else if (linguaDevice.Equals("zh"))
             {
-                lblAppName.Text = "替我说话"; lblRichiestaServizio.Text = "服務請求"; lblLinguaRichiesta.Text = "所需語言"; lblSettore.Text = "扇形"; lblGenereInterprete.Text = "翻译类型"; lblTelefono.Text = "电话"; lblRegistrazione.Text = "注册"; lblInterpreteInLinea.Text = "在線翻譯"; lblAccettaChiamata.Text = "接受電話與口譯員交談";
+                lblAppName.Text = "替我说话"; lblRichiestaServizio.Text = "服務請求"; lblLinguaRichiestaText.Text = "所需語言"; lblSettore.Text = "扇形"; lblGenereInterpreteText.Text = "翻译类型"; lblTelefonoText.Text = "电话"; lblRegistrazione.Text = "注册"; lblInterpreteInLinea.Text = "在線翻譯"; lblAccettaChiamata.Text = "接受電話與口譯員交談";
             }
             else if (linguaDevice.Equals("da"))
             {
-                lblAppName.Text = "Tal for mig"; lblRichiestaServizio.Text = "Serviceanmodning"; lblLinguaRichiesta.Text = "Sprog kræves"; lblSettore.Text = "Sektor"; lblGenereInterprete.Text = "Hvilken form for tolk"; lblTelefono.Text = "Telefon"; lblRegistrazione.Text = "Indspilning"; lblInterpreteInLinea.Text = "Tolk online"; lblAccettaChiamata.Text = "Accepter telefonopkaldet for at tale med tolken";
+                lblAppName.Text = "Tal for mig"; lblRichiestaServizio.Text = "Serviceanmodning"; lblLinguaRichiestaText.Text = "Sprog kræves"; lblSettore.Text = "Sektor"; lblGenereInterpreteText.Text = "Hvilken form for tolk"; lblTelefonoText.Text = "Telefon"; lblRegistrazione.Text = "Indspilning"; lblInterpreteInLinea.Text = "Tolk online"; lblAccettaChiamata.Text = "Accepter telefonopkaldet for at tale med tolken";
             }
             else if (linguaDevice.Equals("ro"))
             {
-                lblAppName.Text = "Vorbește pentru mine"; lblRichiestaServizio.Text = "Cerere de servicii"; lblLinguaRichiesta.Text = "Limba necesară"; lblSettore.Text = "Sector"; lblGenereInterprete.Text = "Genul interpretului"; lblTelefono.Text = "Telefon"; lblRegistrazione.Text = "Înregistrare"; lblInterpreteInLinea.Text = "Interpret online"; lblAccettaChiamata.Text = "Acceptați apelul telefonic pentru a vorbi cu interpretul";
+                lblAppName.Text = "Vorbește pentru mine"; lblRichiestaServizio.Text = "Cerere de servicii"; lblLinguaRichiestaText.Text = "Limba necesară"; lblSettore.Text = "Sector"; lblGenereInterpreteText.Text = "Genul interpretului"; lblTelefonoText.Text = "Telefon"; lblRegistrazione.Text = "Înregistrare"; lblInterpreteInLinea.Text = "Interpret online"; lblAccettaChiamata.Text = "Acceptați apelul telefonic pentru a vorbi cu interpretul";
             }
             else if (!linguaDevice.Equals("it"))
             {
                 lblAppName.Text = "Speak for me";
                 lblRichiestaServizio.Text = "Service request";
-                lblLinguaRichiesta.Text = "Language required";
+                lblLinguaRichiestaText.Text = "Language required";
                 lblSettore.Text = "Sector";
-                lblGenereInterprete.Text = "Interpreter’s genre";
-                lblTelefono.Text = "Phone number";
+                lblGenereInterpreteText.Text = "Interpreter’s genre";
+                lblTelefonoText.Text = "Phone number";
                 lblRegistrazione.Text = "Recording";
                 lblInterpreteInLinea.Text = "Interpreter online";
                 lblAccettaChiamata.Text = "Accept the phone call to speak with the interpreter";
@@ -234,7 +230,7 @@ namespace Evbera
                     }
                     else if (linguaDevice.Equals("ru"))
                     {
-                        lblTipoServizio.Text = "Rовори за меня";
+                        lblTipoServizio.Text = "Говори за меня";
                     }
                     else if (linguaDevice.Equals("de"))
                     {

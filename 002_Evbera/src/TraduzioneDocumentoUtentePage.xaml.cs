@@ -78,7 +78,7 @@ namespace Evbera
             }
             else if (linguaDevice.Equals("ru"))
             {
-                lblAppName.Text = "Rовори за меня";
+                lblAppName.Text = "Говори за меня";
 
                 lblRichiestaInArrivo.Text = "Входящий запрос";
 
@@ -405,7 +405,7 @@ namespace Evbera
         async void GetRichiestaServizioCompleted(object sender, UploadValuesCompletedEventArgs e)
         {
             // leggo la risposta
-            string response = Encoding.UTF8.GetString(e.Result);
+            string response = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 
             // An empty reply leaves the labels at their XAML defaults and stores no service code;
             // only the spinner is stopped.
@@ -690,7 +690,7 @@ namespace Evbera
             CrossSettings.Current.AddOrUpdateValue("isMessage", true);
 
             // leggo la risposta
-            string response = Encoding.UTF8.GetString(e.Result);
+            string response = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 
             // This check runs before the exact-match checks below, so a reply holding "error" is
             // reported as a server failure even when it would otherwise match one of them.

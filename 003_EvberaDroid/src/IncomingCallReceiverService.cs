@@ -349,14 +349,16 @@ namespace Evbera.Droid
                         {
                             if (isUser.Equals ("yes"))
                             {
-                                // The player only exists once the low-credit warning has played,
-                                // in this call or an earlier one.
+                                // The player only exists once the low-credit warning has played
+                                // in this call; it is released here.
                                 if (player != null)
                                 {
                                     // Muting before Stop keeps the warning from being heard even
                                     // briefly while playback halts.
                                     player.SetVolume(0f, 0f);
                                     player.Stop();
+                                    player.Release();
+                                    player = null;
                                 }
                                 // Clearing both flags makes the credit timers return false on
                                 // their next tick.
@@ -549,9 +551,9 @@ namespace Evbera.Droid
             // Metodo invocato dal client dopo l'invocazione del Post al Server (completamento della chiamata)
             private void FineChiamataCompleted(object sender, UploadValuesCompletedEventArgs e)
             {
-                // Reading e.Result throws when the upload failed, for example with no network, so
-                // a failed request raises here instead of showing the server error dialog.
-                string result = System.Text.Encoding.UTF8.GetString(e.Result);
+                // When the upload failed, for example with no network, its error is read as an
+                // "error: ..." reply, so a failed request shows the server error dialog.
+                string result = e.Error == null ? System.Text.Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
                 // Any reply containing the substring "error" anywhere counts as a server error.
                 if (result.Contains("error"))
                 {
@@ -661,8 +663,8 @@ namespace Evbera.Droid
             // Metodo invocato dal client dopo l'invocazione del Post al Server (upload audio file)
             private void UploadRegistrazioneCompleted(object sender, UploadValuesCompletedEventArgs e)
             {
-                // As with the other handlers, a failed request throws when e.Result is read.
-                string result = System.Text.Encoding.UTF8.GetString(e.Result);
+                // As with the other handlers, a failed request is read as an "error: ..." reply.
+                string result = e.Error == null ? System.Text.Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
                 if (result.Contains("error"))
                 {
                     // Messaggio di errore e invio errore all'amministratore
@@ -738,8 +740,8 @@ namespace Evbera.Droid
             // Metodo invocato dal client dopo l'invocazione del Post al Server (risposta dell'interprete)
             private void InterpreteRispondeCompleted(object sender, UploadValuesCompletedEventArgs e)
             {
-                // As with the other handlers, a failed request throws when e.Result is read.
-                string result = System.Text.Encoding.UTF8.GetString(e.Result);
+                // As with the other handlers, a failed request is read as an "error: ..." reply.
+                string result = e.Error == null ? System.Text.Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
                 if (result.Contains("error"))
                 {
                     // Messaggio di errore e invio errore all'amministratore

@@ -104,8 +104,8 @@ namespace Evbera.Droid
     public class MyFirebaseMessagingService : FirebaseMessagingService
     {
         // These fields persist across messages, so a data-only message with no notification
-        // payload is shown with the title and body of the previous notification message, or empty
-        // text if none came before.
+        // payload is shown with the title and body of the previous notification message, or with
+        // the app's name and empty text if none came before.
         string title = "", message = "";
 
         const string TAG = "MyFireBaseMessagingService";
@@ -164,7 +164,7 @@ namespace Evbera.Droid
             notificationBuilder
                       .SetSmallIcon(Resource.Drawable.xamagonblue96)
                       .SetLargeIcon(BitmapFactory.DecodeResource(this.Resources, Resource.Drawable.icona))
-                      .SetContentTitle(GetString(Resource.String.app_name))
+                      .SetContentTitle(string.IsNullOrEmpty(title) ? GetString(Resource.String.app_name) : title)
                       .SetContentText(message)
                       .SetSound(defaultSoundUri)
                       .SetContentIntent(pendingIntent);

@@ -90,13 +90,14 @@ namespace Evbera.Droid
 
         private void CheckNuovaTraduzioneCompleted(object sender, UploadValuesCompletedEventArgs e)
         {
-            string result = Encoding.UTF8.GetString(e.Result);
+            string result = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 
             // Exact match on the server reply. Any other text, including extra whitespace, neither
             // plays a sound nor opens a page.
             if (result.Equals("Nuova traduzione"))
             {
                 // Riproduce il suono di notifica
+                suonoNotifica?.Release();
                 suonoNotifica = MediaPlayer.Create(context, Resource.Raw.ringtone02);
                 suonoNotifica.SetVolume(1f, 1f);
                 suonoNotifica.Start();

@@ -141,7 +141,7 @@ namespace Evbera.Droid
 
         private void UpdateLocationCompleted(object sender, UploadValuesCompletedEventArgs e)
         {
-            string result = Encoding.UTF8.GetString(e.Result);
+            string result = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 
             // Uses Contains rather than equality, so any reply with "error" anywhere is reported,
             // and the whole reply is appended to the message.

@@ -51,6 +51,10 @@ namespace Evbera.Server
         /// <summary>Every request a page has answered, in order, with its fields: the server's access log.</summary>
         public ConcurrentQueue<(string Pagina, NameValueCollection Campi)> Registro { get; } = new ConcurrentQueue<(string, NameValueCollection)>();
 
+        /// <summary>Pages whose replies drop midway, as when the network fails mid-request, with the number
+        /// dropped so far (a test's own call sets them).</summary>
+        public ConcurrentDictionary<string, int> Guasti { get; } = new ConcurrentDictionary<string, int>();
+
         public void Start()
         {
             if (!listener.IsListening) listener.Start();
@@ -86,6 +90,15 @@ namespace Evbera.Server
             try
             {
                 string nome = c.Request.Url.AbsolutePath.TrimStart('/');
+                if (Guasti.TryGetValue(nome, out int caduti))
+                {
+                    Guasti.TryUpdate(nome, caduti + 1, caduti);
+                    // The headers promise a body that never comes: the client sees the connection drop.
+                    c.Response.ContentLength64 = 1;
+                    c.Response.OutputStream.Flush();
+                    c.Response.Abort();
+                    return;
+                }
                 string testo = "";
                 c.Response.StatusCode = 200;
                 if (pagine.TryGetValue(nome, out var pagina))

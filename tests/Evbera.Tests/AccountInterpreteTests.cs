@@ -120,11 +120,41 @@ namespace Evbera.Tests
         }
 
         [Fact]
+        public void SenzaReteLaNazioneDaIlSuoMessaggio()
+        {
+            Avvia(("accettaPrivacy", "yes"));
+            Tocca(Schermata, "frameIscriviti");
+            Tocca(Schermata, "frameIscrivitiInterprete");
+            var p = (IscrizioneInterpretePage)Schermata;
+
+            Guasta("get_lingua.php");
+            Scegli(p, "piNazione", "Italia");
+            Assert.Equal(ErroreDelServer, Messaggio());
+            // The server is down before an email is typed: the report goes with an empty one.
+            Telefono.Server.Stop();
+            try
+            {
+                Scegli(p, "piNazione", "Francia");
+                Assert.Equal("Errore di connessione. Riprova più tardi", Messaggio());
+            }
+            finally
+            {
+                Telefono.Server.Start();
+            }
+            Loop.AdvanceTime(TimeSpan.Zero);
+            Assert.Empty(Loop.Errors);
+        }
+
+        [Fact]
         public void LaStessaEmailNonSiIscriveDueVolte()
         {
             var email = NuovaEmail();
             Iscritto(email);
             var p = ApriIscrizione(email);
+            Guasta("iscrizione_interprete.php");
+            Invia(p);
+            Assert.Equal(ErroreDelServer, Messaggio());
+            Ripara();
 
             Invia(p);
 
@@ -162,6 +192,11 @@ namespace Evbera.Tests
             Accedi(p, email, "sbagliata");
             Assert.Equal("Email e/o password errati", Messaggio());
             Assert.Equal("", Impostazione("idInterprete"));
+            Guasta("login.php");
+            Accedi(p, email);
+            Assert.Equal(ErroreDelServer, Messaggio());
+            Assert.Equal(Color.FromHex("ff7514"), Loop.Invoke(() => Vista<Frame>(p, "frameInvia").BackgroundColor));
+            Ripara();
 
             Accedi(p, email);
             Attendi(() => Schermata is AreaRiservataInterpretePage);
@@ -190,6 +225,9 @@ namespace Evbera.Tests
             var p = ApriAccesso();
 
             Assert.Equal("Interprete non presente in archivio", Recupera(p, NuovaEmail(), "nuova1"));
+            Guasta("recupera_credenziali.php");
+            Assert.Equal(ErroreDelServer, Recupera(p, email, "nuova1"));
+            Ripara();
             Assert.Equal("La nuova password è stata impostata", Recupera(p, email, "nuova1"));
 
             Accedi(p, email, "nuova1");

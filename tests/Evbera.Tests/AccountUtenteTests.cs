@@ -64,7 +64,7 @@ namespace Evbera.Tests
         {
             Scrivi(pagina, "enNumeroCarta", carta);
             Scrivi(pagina, "enPassword", password);
-            Tocca(pagina, "frameInvia");
+            ToccaConPermessi(Vista<View>(pagina, "frameInvia"));
             Attendi(() => Schermata is RicaricaRichiediServizioPage || Popup is MessaggiPopupPage);
             return Schermata is RicaricaRichiediServizioPage ? null : AttendiMessaggio();
         }
@@ -138,7 +138,13 @@ namespace Evbera.Tests
             Chiudi();
             Scrivi(pagina, "enTelefono", "");
             Tocca(pagina, "frameInvia");
-            Assert.Equal("Devi inserire il numero di telefono", AttendiMessaggio());
+            Assert.Equal("Devi inserire il numero di telefono", Messaggio());
+
+            Scrivi(pagina, "enTelefono", "3331234567");
+            Guasta("iscrizione_utente.php");
+            Assert.Equal(ErroreDelServer, Invia(pagina));
+            Assert.Equal("", Impostazione("utente"));
+            Assert.Equal(Color.FromHex("ff7514"), Loop.Invoke(() => Vista<Frame>(pagina, "frameInvia").BackgroundColor));
         }
 
         [Fact]
@@ -188,6 +194,11 @@ namespace Evbera.Tests
             });
             Tocca(popup.GetBtnInvia);
             Attendi(() => popup.GetLblMessaggio.Text == "Utente non presente in archivio");
+            Loop.Invoke(() => popup.GetEnEmail.Text = email);
+            Guasta("recupera_credenziali.php");
+            Tocca(popup.GetBtnInvia);
+            Attendi(() => popup.GetLblMessaggio.Text == ErroreDelServer);
+            Ripara();
 
             Loop.Invoke(() => popup.GetEnEmail.Text = email);
             Tocca(popup.GetBtnInvia);
@@ -222,13 +233,17 @@ namespace Evbera.Tests
             try
             {
                 Assert.Equal("Errore di connessione. Riprova più tardi", Accedi(pagina, "ABCD1234", "segreta"));
-                Loop.AdvanceTime(TimeSpan.Zero);
-                Assert.Empty(Loop.Errors);
+                Chiudi();
             }
             finally
             {
                 Telefono.Server.Start();
             }
+            // The probe answers, then the network drops the login.
+            Guasta("login.php");
+            Assert.Equal(ErroreDelServer, Accedi(pagina, "ABCD1234", "segreta"));
+            Loop.AdvanceTime(TimeSpan.Zero);
+            Assert.Empty(Loop.Errors);
         }
     }
 }

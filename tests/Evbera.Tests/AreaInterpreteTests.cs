@@ -93,6 +93,27 @@ namespace Evbera.Tests
         }
 
         [Fact]
+        public void SenzaReteLAreaELaModificaDannoLErroreDelServer()
+        {
+            var email = NuovaEmail();
+            var m = Modifica(Area(Iscritto(email), email));
+            Guasta("get_lingua.php");
+            Scegli(m, "piNazione", "Francia");
+            Assert.Equal(ErroreDelServer, Messaggio());
+            Guasta("modifica_interprete.php");
+            Invia(m);
+            Assert.Equal(ErroreDelServer, Messaggio());
+            Loop.AdvanceTime(TimeSpan.Zero);
+            Assert.Null(Popup);
+
+            Guasta("get_interprete.php");
+            Mostra<AreaRiservataInterpretePage>();
+            Assert.Equal(ErroreDelServer, Messaggio());
+            Mostra<ModificaInterpretePage>();
+            Assert.Equal(ErroreDelServer, Messaggio());
+        }
+
+        [Fact]
         public void LaModificaFermaUnCampoNonValido()
         {
             var email = NuovaEmail();
@@ -139,6 +160,12 @@ namespace Evbera.Tests
             ToccaConPermessi(Bottone(area, "Seleziona"));
             Tocca(Bottone(area, "Invia"));
             Attendi(() => Testo(area, "lblMessaggio") == "Non c'è nessun documento tradotto da inviare");
+
+            Guasta("richiesta_utente.php");
+            ToccaConPermessi(Bottone(area, "Seleziona"));
+            Tocca(Bottone(area, "Invia"));
+            Attendi(() => Testo(area, "lblMessaggio") == ErroreDelServer);
+            Assert.False(Loop.Invoke(() => Vista<ActivityIndicator>(area, "activityIndicator").IsRunning));
         }
     }
 }

@@ -132,6 +132,53 @@ namespace Evbera.Tests
             Assert.StartsWith("Errore del server.", Loop.Invoke(() => AndroidHost.Dialogs[0].Message));
             Attendi(() => Archivio.Errori.Any(e => e.Contains("IncomingCallReceiverService/FineChiamata")));
             Assert.IsType<ServizioRichiestoPage>(Schermata);
+
+            // The network drops the end of the next call: the same message.
+            Guasta("fine_chiamata_utente.php");
+            Squilla("RINGING");
+            Squilla("OFFHOOK");
+            Squilla("IDLE");
+            Attendi(() => Loop.Invoke(() => AndroidHost.Dialogs.Count) == 2);
+            Assert.StartsWith("Errore del server.", Loop.Invoke(() => AndroidHost.Dialogs[1].Message));
+            Assert.Empty(Loop.Errors);
+        }
+
+        [Fact]
+        public void SenzaReteLaRegistrazioneNonInviataSiSegnala()
+        {
+            var utente = NuovoUtente();
+            RichiediChiamata(utente, "si");
+            Avvia(UtenteDopoLaRichiesta(utente, "10.00", "si"));
+            Guasta("upload_registrazione.php");
+
+            Squilla("RINGING");
+            Squilla("OFFHOOK");
+            Squilla("IDLE");
+
+            Attendi(() => Schermata is FineChiamataPage);
+            Attendi(() => Loop.Invoke(() => AndroidHost.Dialogs.Count) == 1);
+            Assert.StartsWith("Errore del server.", Loop.Invoke(() => AndroidHost.Dialogs[0].Message));
+            Assert.Null(UltimoServizio(utente.Id).Audio);
+            Assert.Empty(Loop.Errors);
+        }
+
+        [Fact]
+        public void SenzaReteLInterpreteVedeLErroreDelServer()
+        {
+            var interprete = NuovoInterprete("Italiano", "Inglese");
+            RichiediChiamata(NuovoUtente(), "no");
+            Avvia(InterpreteConnesso(interprete));
+            Guasta("get_richiesta_servizio.php");
+            Guasta("richiesta_utente.php");
+
+            Squilla("RINGING");
+            Attendi(() => Schermata is RichiestaUtentePage);
+            Assert.Equal(ErroreDelServer, AttendiMessaggio());
+            Squilla("OFFHOOK");
+            Attendi(() => Loop.Invoke(() => AndroidHost.Dialogs.Count) == 1);
+            Assert.StartsWith("Errore del server.", Loop.Invoke(() => AndroidHost.Dialogs[0].Message));
+            Assert.Equal("", Impostazione("codiceServizio"));
+            Assert.Empty(Loop.Errors);
         }
 
         [Fact]

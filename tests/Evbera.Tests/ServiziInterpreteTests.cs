@@ -35,6 +35,11 @@ namespace Evbera.Tests
             var utente = ChiediTraduzione("Danese", "Rumeno", true);
             Avvia(InterpreteConnesso(interprete));
             var avvio = AndroidHost.Activity;
+            // A check that the network drops changes nothing; the next one finds the translation.
+            Guasta("check_nuova_traduzione.php");
+            Loop.AdvanceTime(TimeSpan.FromSeconds(10));
+            Attendi(() => Caduti("check_nuova_traduzione.php") > 0);
+            Ripara();
 
             Loop.AdvanceTime(TimeSpan.FromSeconds(10));
 
@@ -42,7 +47,12 @@ namespace Evbera.Tests
             Assert.Equal("Rumeno", Testo(Schermata, "lblLinguaTraduzione"));
             Assert.Equal(Resource.Raw.ringtone02, Loop.Invoke(() => AndroidHost.Played.Single()).ResourceId);
             Assert.NotSame(avvio, AndroidHost.Activity);
+            Assert.Empty(Loop.Errors);
 
+            Guasta("richiesta_utente.php");
+            Tocca(Schermata, "frameAccetta");
+            Assert.Equal(ErroreDelServer, Messaggio());
+            Ripara();
             Tocca(Schermata, "frameAccetta");
             Assert.Equal("Ti è stata inviata un'email con il documento da tradurre", AttendiMessaggio());
             Assert.Equal((Stato.Accettata, interprete.Id), (UltimoServizio(utente.Id).Stato, UltimoServizio(utente.Id).IdInterprete.ToString()));
@@ -75,8 +85,11 @@ namespace Evbera.Tests
             Assert.Equal(0, offerte());
 
             InviaDocumento(utente);
+            Guasta("get_richiesta_servizio.php");
             Loop.AdvanceTime(TimeSpan.FromSeconds(10));
             Attendi(() => Schermata is TraduzioneDocumentoUtentePage);
+            Assert.Equal(ErroreDelServer, Messaggio());
+            Ripara();
 
             controlli = Richieste("check_nuova_traduzione.php");
             Loop.AdvanceTime(TimeSpan.FromSeconds(10));
@@ -110,10 +123,15 @@ namespace Evbera.Tests
             // Location was allowed when the interpreter registered.
             CrossPermissions.Current.RequestPermissionAsync<LocationPermission>().Wait();
             Avvia(InterpreteConnesso(interprete));
+            Guasta("aggiorna_posizione_interprete.php");
 
             Loop.AdvanceTime(TimeSpan.FromMinutes(59));
             Assert.Equal("", Impostazione("latitudine"));
             Loop.AdvanceTime(TimeSpan.FromMinutes(1));
+            // The network drops the first upload: it is reported, and the next hour's goes through.
+            Attendi(() => Archivio.Errori.Any(e => e.Contains("UpdateLocationService/UpdateLocation<br><b>Errore:</b>error")));
+            Ripara();
+            Loop.AdvanceTime(TimeSpan.FromHours(1));
 
             Assert.Equal(("45.4642", "9.19"), (Impostazione("latitudine"), Impostazione("longitudine")));
             Attendi(() => Archivio.Interpreti.Single(i => i.Id.ToString() == interprete.Id).Latitudine == "45.4642");
@@ -129,7 +147,7 @@ namespace Evbera.Tests
             Loop.AdvanceTime(TimeSpan.Zero);
 
             var notifica = Loop.Invoke(() => AndroidHost.NotificationManager.Shown.Values.Single());
-            Assert.Equal(("Parla per me", "Nuove tariffe dal primo del mese"), (notifica.Title, notifica.Text));
+            Assert.Equal(("Avviso", "Nuove tariffe dal primo del mese"), (notifica.Title, notifica.Text));
             var avvio = AndroidHost.Activity;
             Loop.Invoke(() => notifica.ContentIntent.Send());
             Attendi(() => AndroidHost.Activity is MainActivity attivita && attivita != avvio && Schermata is AccediIscrivitiPage);

@@ -58,14 +58,14 @@ namespace Evbera.Tests
             Archivio.ConfermaPagamento(carta);
             Tocca(((MessaggiPopupPage)Popup).GetImgClosePopup);
             Loop.AdvanceTime(TimeSpan.FromSeconds(1));
-            Attendi(() => Testo(pagina, "lblCreditoAttuale") == "7.00");
+            Attendi(() => Testo(pagina, "lblCreditoAttuale") == "7.00€");
             Assert.Equal("7.00", Impostazione("creditoCarta"));
         }
 
         [Fact]
         public void ChiudendoIlPagamentoSenzaPagareIlCreditoNonCambia()
         {
-            Avvia(Utente("3.00"));
+            Avvia(Utente("3.00", "5.00"));
             string carta = Impostazione("numeroCarta");
             var pagina = Mostra<CaricaCartaPage>();
             Scrivi(pagina, "enAggiungiCredito", "50");
@@ -74,8 +74,15 @@ namespace Evbera.Tests
 
             Tocca(((MessaggiPopupPage)Popup).GetImgClosePopup);
             Loop.AdvanceTime(TimeSpan.FromSeconds(1));
-            Attendi(() => Testo(pagina, "lblCreditoAttuale") == "3.00");
+            Attendi(() => Testo(pagina, "lblCreditoAttuale") == "3.00€");
             Assert.False(Archivio.Ricariche.Single(r => r.NumeroCarta == carta && r.Importo == 50).Pagata);
+
+            Guasta("aggiorna_credito.php");
+            Tocca(pagina, "frameInvia");
+            Attendi(() => Popup is MessaggiPopupPage p && p.GetWvPaypal.IsVisible);
+            Tocca(((MessaggiPopupPage)Popup).GetImgClosePopup);
+            Loop.AdvanceTime(TimeSpan.FromSeconds(1));
+            Assert.Equal(ErroreDelServer, AttendiMessaggio());
         }
 
         [Fact]
@@ -143,7 +150,10 @@ namespace Evbera.Tests
             Scegli(pagina, "piLinguaRichiesta", "Inglese");
             Tocca(pagina, "frameInvia");
 
-            Assert.Equal("Errore del server. Ci scusiamo per il disagio, il server sarà ripristinato al più presto", AttendiMessaggio());
+            Assert.Equal(ErroreDelServer, Messaggio());
+            Guasta("richiesta_servizio.php");
+            Tocca(pagina, "frameInvia");
+            Assert.Equal(ErroreDelServer, AttendiMessaggio());
         }
 
         [Fact]
@@ -192,7 +202,15 @@ namespace Evbera.Tests
             Assert.Equal(("Traduci per me", "Inglese", "Italiano", Stato.Richiesta), (servizio.TipoServizio, servizio.LinguaRichiesta, servizio.LinguaTraduzione, servizio.Stato));
 
             var contenuto = new byte[] { 37, 80, 68, 70, 1, 2, 3 };
+            Guasta("traduzione_documento.php");
             Documento(popup, "contratto.pdf", contenuto);
+            Attendi(() => Testo(popup, "lblMessaggio") == ErroreDelServer);
+            Ripara();
+            // Picked again, then a second pick cancelled: the document picked is the one sent.
+            Tocca(popup, "btnSeleziona");
+            Environment.SetEnvironmentVariable("EVBERA_FILE", null);
+            Tocca(popup, "btnSeleziona");
+            Tocca(popup, "btnInvia");
             Attendi(() => Testo(popup, "lblMessaggio") == "Il documento da tradurre è stato inviato correttamente");
             servizio = Archivio.Servizi.Single(s => s.Codice == servizio.Codice);
             Assert.Equal(("contratto.pdf", Stato.DocumentoCaricato), (servizio.NomeDocumento, servizio.Stato));

@@ -25,6 +25,7 @@ namespace Evbera.Tests
     static class Telefono
     {
         public static readonly EvberaServer Server;
+        public const string ErroreDelServer = "Errore del server. Ci scusiamo per il disagio, il server sarà ripristinato al più presto";
         static readonly HttpClient http = new HttpClient();
 
         static Telefono()
@@ -72,7 +73,16 @@ namespace Evbera.Tests
             });
             Environment.SetEnvironmentVariable("EVBERA_FILE", null);
             Environment.SetEnvironmentVariable("EVBERA_GPS", null);
+            Ripara();
         }
+
+        /// <summary>From now on the network drops the replies of the page midway.</summary>
+        public static void Guasta(string pagina) => Server.Guasti[pagina] = 0;
+
+        /// <summary>The requests to the page dropped so far.</summary>
+        public static int Caduti(string pagina) => Server.Guasti.TryGetValue(pagina, out int n) ? n : 0;
+
+        public static void Ripara() => Server.Guasti.Clear();
 
         public static T Mostra<T>() where T : Page, new() => Loop.Invoke(() =>
         {

@@ -57,8 +57,8 @@ namespace Evbera.Droid
             // The call-receiver service always starts. The interpreter services start only when an
             // "idInterprete" setting is stored and non-empty.
             StartService(new Intent(this, typeof(IncomingCallReceiverService)));
-            string g = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
-            if (!String.IsNullOrEmpty(g))
+            string idInterprete = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
+            if (!String.IsNullOrEmpty(idInterprete))
             {
                 StartService(new Intent(this, typeof(UpdateLocationService)));
                 StartService(new Intent(this, typeof(TraduzioneDocumentoUtentePageService)));
@@ -139,7 +139,7 @@ namespace Evbera.Droid
             // previous notification and its one-shot intent instead of stacking.
             var pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot);
             NotificationManager notificationManager = (NotificationManager)this.GetSystemService(Context.NotificationService);
-            NotificationCompat.Builder notificationBuilder = null;
+            NotificationCompat.Builder notificationBuilder;
 
 
 
@@ -147,12 +147,11 @@ namespace Evbera.Droid
             // passed to the builder is ignored, so both branches use "1".
             if (Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O)
             {
-                NotificationChannel mChannel = null;
-                mChannel = new NotificationChannel("1", "notifica", NotificationImportance.High);
-                notificationManager?.CreateNotificationChannel(mChannel);
+                NotificationChannel channel = new NotificationChannel("1", "notifica", NotificationImportance.High);
+                notificationManager?.CreateNotificationChannel(channel);
                 // Re-creating channel "1" on every message is harmless because creating an
                 // existing channel id does not replace it.
-                notificationBuilder = new NotificationCompat.Builder(this, mChannel.Id);
+                notificationBuilder = new NotificationCompat.Builder(this, channel.Id);
 
             }
             else

@@ -27,10 +27,10 @@ namespace Evbera.Droid
 
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
-            string yes = CrossSettings.Current.GetValueOrDefault("answerPhoneCall", "");
+            string answerPhoneCall = CrossSettings.Current.GetValueOrDefault("answerPhoneCall", "");
             // Acts only on the stored value "yes". A missing key gives an empty string, so nothing
             // happens.
-            if (yes.Equals("yes"))
+            if (answerPhoneCall.Equals("yes"))
             {
                 // risponde alla chiamata
                 Intent rispondiChiamata = new Intent(Intent.ActionMediaButton);

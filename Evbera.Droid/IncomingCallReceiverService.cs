@@ -92,8 +92,6 @@ namespace Evbera.Droid
                 {
                     // Leggo il suo valore e verifico quale evento si sia scatenato
                     string state = intent.GetStringExtra (TelephonyManager.ExtraState);
-                    // The result is not used further below.
-                    TelephonyManager telephony = (TelephonyManager) this.context.GetSystemService (Context.TelephonyService);
 
                     // Leggo tutti i dati della chiamata in entrata
                     string phoneNumber = intent.GetStringExtra ("incoming_number");
@@ -130,7 +128,7 @@ namespace Evbera.Droid
                             // the thread running OnReceive, which for a receiver is the main
                             // thread.
                             Handler handler = new Handler ();
-                            Action myAction = () =>
+                            Action avviaSchermata = () =>
                             {
                                 // The client check comes first, so a device that is stored as a
                                 // client and also has an interpreter id always opens the client
@@ -145,7 +143,7 @@ namespace Evbera.Droid
                                 }
                             };
                             // The screen service starts 300 ms after RINGING rather than at once.
-                            handler.PostDelayed (myAction, delay);
+                            handler.PostDelayed (avviaSchermata, delay);
                         }
                     }
                     // Eventi scatenati quando la chiamata è stata risposta
@@ -317,7 +315,6 @@ namespace Evbera.Droid
                                     if (!string.IsNullOrEmpty (idInterprete))
                                     {
                                         // Uso la Post al server
-                                        string action = "interpreteRisponde";
                                         // Location comes from settings; when it was never saved
                                         // the empty default is posted.
                                         string latitudine = CrossSettings.Current.GetValueOrDefault ("latitudine", "", null);
@@ -325,7 +322,7 @@ namespace Evbera.Droid
                                         Uri uri = new Uri (Utils.url + "richiesta_utente.php");
                                         NameValueCollection data = new NameValueCollection()
                                         {
-                                            { "action", action },
+                                            { "action", "interpreteRisponde" },
                                             { "idInterprete", idInterprete },
                                             { "latitudine", latitudine },
                                             { "longitudine", longitudine },

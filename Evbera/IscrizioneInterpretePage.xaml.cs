@@ -62,8 +62,8 @@ namespace Evbera
             {
                 // Probes the server before the real request; any value other than "OK" is treated
                 // as a connection error and is also sent in the error report.
-                string valore = Utils.GetHttpStatusCode("test.php");
-                if (valore.Equals("OK"))
+                string codiceRisposta = Utils.GetHttpStatusCode("test.php");
+                if (codiceRisposta.Equals("OK"))
                 {
                     // The spinner is stopped only in GetSelectedNazioneCompleted, so it keeps
                     // running if the connection check or upload never completes.
@@ -73,12 +73,12 @@ namespace Evbera
                     string nazione = piNazione.SelectedItem.ToString();
 
                     Uri uri = new Uri(Utils.url + "get_lingua.php");
-                    NameValueCollection nvc = new NameValueCollection();
-                    nvc.Add("linguaDevice", linguaDevice);
-                    nvc.Add("nazione", nazione);
+                    NameValueCollection data = new NameValueCollection();
+                    data.Add("linguaDevice", linguaDevice);
+                    data.Add("nazione", nazione);
 
                     WebClient client = new WebClient();
-                    client.UploadValuesAsync(uri, "POST", nvc);
+                    client.UploadValuesAsync(uri, "POST", data);
                     // The handler is attached after the upload starts; it relies on the completion
                     // event being raised later, so it does not run synchronously before this line.
                     client.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetSelectedNazioneCompleted);
@@ -128,7 +128,7 @@ namespace Evbera
                     "<b>Email:</b> " + email + "<br>" +
                     "<b>Lingua Device:</b> " + linguaDeviceNazione + "<br>" +
                     "<b>Schermata:</b> IscrizioneInterpretePage/Login<br>" +
-                    "<b>Errore:</b> " + valore);
+                    "<b>Errore:</b> " + codiceRisposta);
                 }
             }
         }

@@ -457,7 +457,7 @@ namespace Evbera
             // is rebuilt with the days from the chosen day through Sunday. For example, picking
             // index 2 (Wednesday) leaves five choices, Wednesday to Sunday, and picking Sunday
             // (index 6) leaves one.
-            piGG1.SelectedIndexChanged += (e, s) =>
+            piGG1.SelectedIndexChanged += (sender, e) =>
             {
                 int indiceGG1 = piGG1.SelectedIndex;
                 // Clearing the items drops any end day picked earlier, so the user must choose it

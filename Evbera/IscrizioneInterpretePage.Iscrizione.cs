@@ -45,11 +45,11 @@ namespace Evbera
             var cognome = enCognome.Text;
             // The picker date is turned into text with the current culture's default format, and
             // only the part before the first space is kept, so the time is dropped.
-            string[] s = dpDataNascita.Date.ToString().Split(' ');
+            string[] partiDataNascita = dpDataNascita.Date.ToString().Split(' ');
             // Dots and dashes become slashes, so a date shown as "25.12.1990" or "1990-12-25" is
             // compared and sent as "25/12/1990" or "1990/12/25". The order of day, month and year
             // still follows the device culture.
-            var dataNascita = s[0].Replace('.', '/').Replace('-', '/');
+            var dataNascita = partiDataNascita[0].Replace('.', '/').Replace('-', '/');
             var telefono = enTelefono.Text;
             var email = enEmail.Text;
             var password = enPassword.Text;
@@ -1771,23 +1771,23 @@ namespace Evbera
                         frameInvia.BorderColor = Color.White;
                         lblInvia.TextColor = Color.White;
 
-                        var id = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
+                        var idInterprete = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
                         // The email is already known to be non-empty and valid here, so ToLower
                         // and Trim cannot meet a null.
                         email = email.ToLower().Trim();
-                        var lingua = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
+                        var linguaDeviceNazione = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
                         // Sends an HTML-formatted report that includes the stored interpreter id,
                         // which is an empty string when none is saved yet.
-                        Utils.InviaErrore("Un interprete ha riscontrato un errore del GPS<br><br><b>ID:</b> " + id + "<br><b>Email:</b> " + email + "<br><b>Lingua Device:</b> " + lingua + "<br><b>Schermata:</b> IscrizioneInterpretePage/IscrizioneInterprete<br><b>Errore:</b> Errore del GPS");
+                        Utils.InviaErrore("Un interprete ha riscontrato un errore del GPS<br><br><b>ID:</b> " + idInterprete + "<br><b>Email:</b> " + email + "<br><b>Lingua Device:</b> " + linguaDeviceNazione + "<br><b>Schermata:</b> IscrizioneInterpretePage/IscrizioneInterprete<br><b>Errore:</b> Errore del GPS");
                     }
                     else
                     {
                         //
                         // Controllo del codice http tra app e server
                         //
-                        var codicerisposta = Utils.GetHttpStatusCode("test.php");
+                        var codiceRisposta = Utils.GetHttpStatusCode("test.php");
 
-                        if (codicerisposta.Equals("OK"))
+                        if (codiceRisposta.Equals("OK"))
                         {
                             // Makes the decimal separator a dot whatever the device culture, e.g.
                             // "41,9028" becomes "41.9028", before saving and sending.
@@ -1831,10 +1831,10 @@ namespace Evbera
                                 sesso = "F";
                             }
 
-                            var disponibilita1 = piGG1.SelectedItem.ToString();
-                            var disponibilita2 = piGG2.SelectedItem.ToString();
-                            var disponibilita3 = piHH1.SelectedItem.ToString();
-                            var disponibilita4 = piHH2.SelectedItem.ToString();
+                            var disponibilitaGG1 = piGG1.SelectedItem.ToString();
+                            var disponibilitaGG2 = piGG2.SelectedItem.ToString();
+                            var disponibilitaHH1 = piHH1.SelectedItem.ToString();
+                            var disponibilitaHH2 = piHH2.SelectedItem.ToString();
                             var linguaMadre = piLinguaMadre.SelectedItem.ToString();
                             // Sent as a 1-based number: the first item in the list is 1.
                             var specializzazione = piSpecializzazione.SelectedIndex + 1;
@@ -1996,10 +1996,10 @@ namespace Evbera
                                     data["indirizzo"] = indirizzo;
                                     data["residenza"] = residenza;
                                     data["iban"] = iban;
-                                    data["disponibilitaGG1"] = disponibilita1;
-                                    data["disponibilitaGG2"] = disponibilita2;
-                                    data["disponibilitaHH1"] = disponibilita3;
-                                    data["disponibilitaHH2"] = disponibilita4;
+                                    data["disponibilitaGG1"] = disponibilitaGG1;
+                                    data["disponibilitaGG2"] = disponibilitaGG2;
+                                    data["disponibilitaHH1"] = disponibilitaHH1;
+                                    data["disponibilitaHH2"] = disponibilitaHH2;
                                     data["linguaMadre"] = linguaMadre;
                                     data["specializzazione"] = "" + specializzazione;
                                     data["linguaInterpretata"] = linguaInterpretata;
@@ -2058,10 +2058,10 @@ namespace Evbera
                                 data["indirizzo"] = indirizzo;
                                 data["residenza"] = residenza;
                                 data["iban"] = iban;
-                                data["disponibilitaGG1"] = disponibilita1;
-                                data["disponibilitaGG2"] = disponibilita2;
-                                data["disponibilitaHH1"] = disponibilita3;
-                                data["disponibilitaHH2"] = disponibilita4;
+                                data["disponibilitaGG1"] = disponibilitaGG1;
+                                data["disponibilitaGG2"] = disponibilitaGG2;
+                                data["disponibilitaHH1"] = disponibilitaHH1;
+                                data["disponibilitaHH2"] = disponibilitaHH2;
                                 data["linguaMadre"] = linguaMadre;
                                 data["specializzazione"] = "" + specializzazione;
                                 data["linguaInterpretata"] = linguaInterpretata;
@@ -2144,11 +2144,11 @@ namespace Evbera
                             frameInvia.BorderColor = Color.White;
                             lblInvia.TextColor = Color.White;
 
-                            var id = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
-                            var lingua = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
+                            var idInterprete = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
+                            var linguaDeviceNazione = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
                             // Unlike the GPS reports, the email is sent as typed here, without
                             // being lowercased or trimmed.
-                            Utils.InviaErrore("Un interprete ha riscontrato un errore<br><br><b>ID:</b> " + id + "<br><b>Email:</b> " + email + "<br><b>Lingua Device:</b> " + lingua + "<br><b>Schermata:</b> IscrizioneInterpretePage/IscrizioneInterprete<br><b>Errore:</b> " + codicerisposta);
+                            Utils.InviaErrore("Un interprete ha riscontrato un errore<br><br><b>ID:</b> " + idInterprete + "<br><b>Email:</b> " + email + "<br><b>Lingua Device:</b> " + linguaDeviceNazione + "<br><b>Schermata:</b> IscrizioneInterpretePage/IscrizioneInterprete<br><b>Errore:</b> " + codiceRisposta);
                         }
                     }
                 }
@@ -2207,12 +2207,12 @@ namespace Evbera
                     frameInvia.BorderColor = Color.White;
                     lblInvia.TextColor = Color.White;
 
-                    var id = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
+                    var idInterprete = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
                     // The email was validated as non-empty before the try was entered, so this
                     // cannot meet a null.
                     email = email.ToLower().Trim();
-                    var lingua = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
-                    Utils.InviaErrore("Un interprete ha riscontrato un errore del GPS<br><br><b>ID:</b> " + id + "<br><b>Email:</b> " + email + "<br><b>Lingua Device:</b> " + lingua + "<br><b>Schermata:</b> IscrizioneInterpretePage/IscrizioneInterprete<br><b>Errore:</b> " + ex.Message);
+                    var linguaDeviceNazione = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
+                    Utils.InviaErrore("Un interprete ha riscontrato un errore del GPS<br><br><b>ID:</b> " + idInterprete + "<br><b>Email:</b> " + email + "<br><b>Lingua Device:</b> " + linguaDeviceNazione + "<br><b>Schermata:</b> IscrizioneInterpretePage/IscrizioneInterprete<br><b>Errore:</b> " + ex.Message);
                 }
             }
         }

@@ -1843,7 +1843,6 @@ namespace Evbera
                             // Prepariamo le lingue interpretate
                             //
                             var lingueInterpretate = "";
-                            var linguaInterpretata = "";
                             var linguaInterpretata2 = "";
                             var linguaInterpretata3 = "";
                             var linguaInterpretata4 = "";
@@ -1852,7 +1851,7 @@ namespace Evbera
                             //
                             // Lingua interpretata obbigatoria
                             //
-                            linguaInterpretata = piLinguaInterpretata.SelectedItem.ToString();
+                            var linguaInterpretata = piLinguaInterpretata.SelectedItem.ToString();
                             // The mandatory language is always the first element. It cannot be
                             // missing because an earlier branch rejects SelectedIndex == -1.
                             lingueInterpretate += linguaInterpretata;
@@ -1860,15 +1859,11 @@ namespace Evbera
                             //
                             // Lingue interpretate facoltative
                             //
-                            linguaInterpretata2 = "";
-
                             if (piLinguaInterpretata2.SelectedIndex > -1)
                             {
                                 linguaInterpretata2 = piLinguaInterpretata2.SelectedItem.ToString();
                                 lingueInterpretate = lingueInterpretate + "," + linguaInterpretata2;
                             }
-
-                            linguaInterpretata3 = "";
 
                             if (piLinguaInterpretata3.SelectedIndex > -1)
                             {
@@ -1876,15 +1871,11 @@ namespace Evbera
                                 lingueInterpretate = lingueInterpretate + "," + linguaInterpretata3;
                             }
 
-                            linguaInterpretata4 = "";
-
                             if (piLinguaInterpretata4.SelectedIndex > -1)
                             {
                                 linguaInterpretata4 = piLinguaInterpretata4.SelectedItem.ToString();
                                 lingueInterpretate = lingueInterpretate + "," + linguaInterpretata4;
                             }
-
-                            linguaInterpretata5 = "";
 
                             if (piLinguaInterpretata5.SelectedIndex > -1)
                             {

@@ -122,16 +122,15 @@ namespace Evbera
                 //Ottengo l'id interprete
                 var idInterprete = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
                 //Ottengo l'email dell'interprete
-                var emailInterprete = enEmail.Text;
-                emailInterprete = emailInterprete.ToLower().Trim();
+                var email = enEmail.Text.ToLower().Trim();
                 //Ottengo la lingua del device
-                var linguaDeviceDescr = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
+                var linguaDeviceNazione = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
 
                 //Invio il messaggio di errore
                 Utils.InviaErrore("Un interprete ha riscontrato un errore" +
                     "<br><br><b>ID:</b> " + idInterprete +
-                    "<br><b>Email:</b> " + emailInterprete +
-                    "<br><b>Lingua Device:</b> " + linguaDeviceDescr +
+                    "<br><b>Email:</b> " + email +
+                    "<br><b>Lingua Device:</b> " + linguaDeviceNazione +
                     "<br><b>Schermata:</b> IscrizioneInterpretePage/IscrizioneInterprete" +
                     "<br><b>Errore:</b>" + risultato);
             }
@@ -186,16 +185,16 @@ namespace Evbera
 
                 //Splitto la risposta che mi restituisce l'id assegnato all'interprete
                 //e il numero di telefono e ottengo l'array risposta
-                string[] id = risultato.Split('|');
+                string[] risposta = risultato.Split('|');
 
                 //Imposto la variabile che ricorda la sessione come interpete loggato e
                 //aggiungo parametri all'array sessione
                 CrossSettings.Current.AddOrUpdateValue("interprete", "yes");
-                CrossSettings.Current.AddOrUpdateValue("idInterprete", id[0]);
-                CrossSettings.Current.AddOrUpdateValue("telefonoInterprete", id[1]);
+                CrossSettings.Current.AddOrUpdateValue("idInterprete", risposta[0]);
+                CrossSettings.Current.AddOrUpdateValue("telefonoInterprete", risposta[1]);
 
                 //Invio la richiesta web all'indirizzo restituito nella risposta
-                HttpWebRequest wReq = (HttpWebRequest)WebRequest.Create(id[2]);
+                HttpWebRequest wReq = (HttpWebRequest)WebRequest.Create(risposta[2]);
                 // GetResponse sends the request and waits for it. The response object is not read
                 // further here, only closed; a failed request is let go, so the popup and the
                 // button reset below still run.

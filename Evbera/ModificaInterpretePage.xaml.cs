@@ -700,55 +700,55 @@ namespace Evbera
             // Country names are split on '|' and not on ',' because some names contain a comma,
             // such as "Virgin Islands, British" in the English list. Splitting that list on ','
             // would break such a name into two picker entries.
-            string[] nazioni1 = nazioni.Split('|');
-            for (int n = 0; n < nazioni1.Length; n++)
+            string[] listaNazioni = nazioni.Split('|');
+            for (int i = 0; i < listaNazioni.Length; i++)
             {
-                this.piNazione.Items.Add(nazioni1[n]);
+                this.piNazione.Items.Add(listaNazioni[i]);
             }
-            string[] gg = days.Split(',');
-            for (int g = 0; g < gg.Length; g++)
+            string[] listaGiorni = days.Split(',');
+            for (int i = 0; i < listaGiorni.Length; i++)
             {
-                this.piGG1.Items.Add(gg[g]);
+                this.piGG1.Items.Add(listaGiorni[i]);
             }
             // One list fills the mother-tongue picker and all five interpreted-language pickers,
             // so they always offer the same choices in the same order.
-            string[] ll = lingue.Split(',');
-            for (int l = 0; l < ll.Length; l++)
+            string[] listaLingue = lingue.Split(',');
+            for (int i = 0; i < listaLingue.Length; i++)
             {
-                this.piLinguaMadre.Items.Add(ll[l]);
-                this.piLinguaInterpretata.Items.Add(ll[l]);
-                this.piLinguaInterpretata2.Items.Add(ll[l]);
-                this.piLinguaInterpretata3.Items.Add(ll[l]);
-                this.piLinguaInterpretata4.Items.Add(ll[l]);
-                this.piLinguaInterpretata5.Items.Add(ll[l]);
+                this.piLinguaMadre.Items.Add(listaLingue[i]);
+                this.piLinguaInterpretata.Items.Add(listaLingue[i]);
+                this.piLinguaInterpretata2.Items.Add(listaLingue[i]);
+                this.piLinguaInterpretata3.Items.Add(listaLingue[i]);
+                this.piLinguaInterpretata4.Items.Add(listaLingue[i]);
+                this.piLinguaInterpretata5.Items.Add(listaLingue[i]);
             }
-            string[] ls = lingueSettoriali.Split(',');
-            for (int ls1 = 0; ls1 < ls.Length; ls1++)
+            string[] listaLingueSettoriali = lingueSettoriali.Split(',');
+            for (int i = 0; i < listaLingueSettoriali.Length; i++)
             {
-                this.piLinguaSettoriale.Items.Add(ls[ls1]);
+                this.piLinguaSettoriale.Items.Add(listaLingueSettoriali[i]);
             }
             // Split is on ',' only. Any spaces around an entry remain part of the item text.
-            string[] s = specializzazione.Split(',');
-            for (int s1 = 0; s1 < s.Length; s1++)
+            string[] specializzazioni = specializzazione.Split(',');
+            for (int i = 0; i < specializzazioni.Length; i++)
             {
-                this.piSpecializzazione.Items.Add(s[s1]);
+                this.piSpecializzazione.Items.Add(specializzazioni[i]);
             }
             // piGG2 offers only the days from the chosen start day to the end of the week, so the
             // "until" day can never come before the "from" day. For example, picking the third day
             // (index 2) refills piGG2 with five entries, Wednesday to Sunday in English.
-            this.piGG1.SelectedIndexChanged += (object e, EventArgs args) => {
+            this.piGG1.SelectedIndexChanged += (object sender, EventArgs e) => {
                 // This value is used directly as the first array index, so the handler expects
                 // SelectedIndex to be 0 or more when it runs.
-                int gg1 = this.piGG1.SelectedIndex;
+                int giorno1Selezionato = this.piGG1.SelectedIndex;
                 // Clearing piGG2 also drops any earlier "until" choice, so that choice must be
                 // picked again after every change of start day.
                 this.piGG2.Items.Clear();
                 // The days field is read when the event fires, not when the handler is attached.
                 // Its value is the one the language branch set in this constructor.
-                string[] gg2 = days.Split(',');
-                for (int gg2i = gg1; gg2i < gg2.Length; gg2i++)
+                string[] giorni = days.Split(',');
+                for (int i = giorno1Selezionato; i < giorni.Length; i++)
                 {
-                    this.piGG2.Items.Add(gg2[gg2i]);
+                    this.piGG2.Items.Add(giorni[i]);
                 }
             };
             // The handler above is attached before the saved profile loads. So if GetInterprete

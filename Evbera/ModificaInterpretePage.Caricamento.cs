@@ -68,8 +68,7 @@ namespace Evbera
 
         private async void GetInterprete()
         {
-            string nameFile = "test.php";
-            string httpStatusCode = Utils.GetHttpStatusCode(nameFile);
+            string httpStatusCode = Utils.GetHttpStatusCode("test.php");
 
             if (httpStatusCode.Equals("OK"))
             {
@@ -190,7 +189,6 @@ namespace Evbera
                 // giorni disponibilità
 
                 string giorno1 = split[9];
-                string giorno2 = split[10];
 
                 string oraInizio = split[11];
                 string oraFine = split[12];
@@ -221,8 +219,7 @@ namespace Evbera
                 for (int i = giorno1Selezionato; i < separatorDays.Length; i++)
                     piGG2.Items.Add(separatorDays[i]);
 
-                string GG2 = CrossSettings.Current.GetValueOrDefault("gg2", "");
-                piGG2.SelectedItem = GG2;
+                piGG2.SelectedItem = CrossSettings.Current.GetValueOrDefault("gg2", "");
 
                 piHH1.SelectedItem = oraInizio;
                 piHH2.SelectedItem = oraFine;
@@ -295,8 +292,7 @@ namespace Evbera
         {
             if (CrossConnectivity.Current.IsConnected)
             {
-                string nameFile = "test.php";
-                string httpStatusCode = Utils.GetHttpStatusCode(nameFile);
+                string httpStatusCode = Utils.GetHttpStatusCode("test.php");
 
                 if (httpStatusCode.Equals("OK"))
                 {

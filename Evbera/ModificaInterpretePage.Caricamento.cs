@@ -114,12 +114,12 @@ namespace Evbera
 
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                string emailUtente = CrossSettings.Current.GetValueOrDefault("email", "");
+                string emailInterprete = CrossSettings.Current.GetValueOrDefault("email", "");
                 string lingua = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
 
                 Utils.InviaErrore("Un interprete ha riscontrato un errore di connessione<br><br>" +
                     "<b>ID:</b> " + idInterprete + "<br>" +
-                    "<b>Email:</b> " + emailUtente + "<br>" +
+                    "<b>Email:</b> " + emailInterprete + "<br>" +
                     "<b>Lingua Device:</b> " + lingua + "<br>" +
                     "<b>Schermata:</b> ModificaInterpretePage/GetInterprete<br>" +
                     "<b>Errore:</b> " + httpStatusCode);
@@ -172,26 +172,26 @@ namespace Evbera
             }
             else
             {
-                String[] split = response.Split(',');
+                String[] dati = response.Split(',');
 
                 // dati generali
 
-                enCodiceFiscale.Text = split[3];
-                enNome.Text = split[4];
-                enCognome.Text = split[5];
-                piNazione.SelectedItem = split[6];
+                enCodiceFiscale.Text = dati[3];
+                enNome.Text = dati[4];
+                enCognome.Text = dati[5];
+                piNazione.SelectedItem = dati[6];
 
-                if (split[8].Equals("M"))
+                if (dati[8].Equals("M"))
                     piSesso.SelectedIndex = 0;
                 else
                     piSesso.SelectedIndex = 1;
 
                 // giorni disponibilità
 
-                string giorno1 = split[9];
+                string giorno1 = dati[9];
 
-                string oraInizio = split[11];
-                string oraFine = split[12];
+                string oraInizio = dati[11];
+                string oraFine = dati[12];
 
                 int giorno1Selezionato = 0;
 
@@ -214,10 +214,10 @@ namespace Evbera
 
                 piGG2.Items.Clear();
 
-                string[] separatorDays = days.Split(',');
+                string[] giorni = days.Split(',');
 
-                for (int i = giorno1Selezionato; i < separatorDays.Length; i++)
-                    piGG2.Items.Add(separatorDays[i]);
+                for (int i = giorno1Selezionato; i < giorni.Length; i++)
+                    piGG2.Items.Add(giorni[i]);
 
                 piGG2.SelectedItem = CrossSettings.Current.GetValueOrDefault("gg2", "");
 
@@ -226,32 +226,32 @@ namespace Evbera
 
                 // dati personali
 
-                var datiPersonali = split[13].Split(' ');
-                var prefisso = datiPersonali[0];
-                var telefono = datiPersonali[1];
+                var partiTelefono = dati[13].Split(' ');
+                var prefisso = partiTelefono[0];
+                var telefono = partiTelefono[1];
                      
                 piPrefisso.SelectedItem = prefisso;
 
                 enTelefono.Text = telefono;
 
-                enEmail.Text = split[14];
+                enEmail.Text = dati[14];
 
-                enIndirizzo.Text = split[15];
-                enResidenza.Text = split[16];
-                enIban.Text = split[17];
+                enIndirizzo.Text = dati[15];
+                enResidenza.Text = dati[16];
+                enIban.Text = dati[17];
 
                 // dati professionali
 
-                piLinguaMadre.SelectedItem = split[18];
-                piLinguaSettoriale.SelectedItem = split[24];
+                piLinguaMadre.SelectedItem = dati[18];
+                piLinguaSettoriale.SelectedItem = dati[24];
 
-                numClickLinguaInterpretata = int.Parse(split[25]) - 1;
+                numClickLinguaInterpretata = int.Parse(dati[25]) - 1;
 
-                var linguaInterpretata = split[19].Trim();
-                var linguaInterpretata2 = split[20].Trim();
-                var linguaInterpretata3 = split[21].Trim();
-                var linguaInterpretata4 = split[22].Trim();
-                var linguaInterpretata5 = split[23].Trim();
+                var linguaInterpretata = dati[19].Trim();
+                var linguaInterpretata2 = dati[20].Trim();
+                var linguaInterpretata3 = dati[21].Trim();
+                var linguaInterpretata4 = dati[22].Trim();
+                var linguaInterpretata5 = dati[23].Trim();
 
                 piLinguaInterpretata.SelectedItem = linguaInterpretata;
 
@@ -276,13 +276,13 @@ namespace Evbera
                     frameLinguaInterpretata5.IsVisible = true;
                 }
 
-                if (!split[7].Equals("0000-00-00"))
+                if (!dati[7].Equals("0000-00-00"))
                 {
-                    string[] splitDataNascita = split[7].Split('-');
-                    dpDataNascita.Date = new DateTime(int.Parse(splitDataNascita[0]), int.Parse(splitDataNascita[1]), int.Parse(splitDataNascita[2]));
+                    string[] partiDataNascita = dati[7].Split('-');
+                    dpDataNascita.Date = new DateTime(int.Parse(partiDataNascita[0]), int.Parse(partiDataNascita[1]), int.Parse(partiDataNascita[2]));
                 }
 
-                piSpecializzazione.SelectedIndex = int.Parse(split[26]) - 1;
+                piSpecializzazione.SelectedIndex = int.Parse(dati[26]) - 1;
 
                 activityIndicator.IsRunning = false;
             }
@@ -340,12 +340,12 @@ namespace Evbera
 
                     await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                    string emailUtente = CrossSettings.Current.GetValueOrDefault("email", "");
+                    string emailInterprete = CrossSettings.Current.GetValueOrDefault("email", "");
                     string lingua = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
 
                     Utils.InviaErrore("Un interprete ha riscontrato un errore di connessione<br><br>" +
                         "<b>ID:</b> " + idInterprete + "<br>" +
-                        "<b>Email:</b> " + emailUtente + "<br>" +
+                        "<b>Email:</b> " + emailInterprete + "<br>" +
                         "<b>Lingua Device:</b> " + lingua + "<br>" +
                         "<b>Schermata:</b> ModificaInterpretePage/GetSelectedNazione<br>" +
                         "<b>Errore:</b> " + httpStatusCode);

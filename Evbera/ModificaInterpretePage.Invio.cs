@@ -47,8 +47,7 @@ namespace Evbera
 			string iban = enIban.Text;
 			// The picker date is turned into text with the current culture's format, so the exact
 			// shape of dataNascita depends on the device settings.
-			var date = dpDataNascita.Date.ToString();
-			string[] ss = date.Split(' ');
+			string[] ss = dpDataNascita.Date.ToString().Split(' ');
 			// Keeps only the date part before the first space and turns dots into slashes. For
 			// example, "25.03.1990 00:00:00" becomes "25/03/1990". The same string is compared
 			// with Utils.GetCurrentDate() and later sent to the server.
@@ -1631,12 +1630,11 @@ namespace Evbera
 							// first item (index 0) is sent as "1". Reordering the picker changes
 							// the meaning of the stored value.
 							int specializzazione = piSpecializzazione.SelectedIndex + 1;
-							string linguaInterpretata = "";
 							string linguaInterpretata1 = piLinguaInterpretata.SelectedItem.ToString();
 							// linguaInterpretata collects every chosen language, comma-joined,
 							// only so that duplicates can be checked. The server receives each
 							// language in its own parameter.
-							linguaInterpretata = linguaInterpretata + linguaInterpretata1;
+							string linguaInterpretata = linguaInterpretata1;
 							string linguaInterpretata2 = "";
 							// Optional pickers left unset keep "" and are still sent as empty
 							// parameters.
@@ -1767,8 +1765,7 @@ namespace Evbera
 									// The server receives the culture display name and the local
 									// time zone name as readable text, not as codes or offsets.
 									parameters["nomeLinguaDevice"] = CultureInfo.CurrentCulture.DisplayName;
-									var localTime = TimeZoneInfo.Local;
-									parameters["timeZone"] = localTime.DisplayName;
+									parameters["timeZone"] = TimeZoneInfo.Local.DisplayName;
 									var wc = new WebClient();
 									// The upload is asynchronous. This method returns right away,
 									// and the result is handled in ModificaInterpreteCompleted.
@@ -1810,8 +1807,7 @@ namespace Evbera
 								parameters2["longitudine"] = longitudine;
 								parameters2["linguaDevice"] = linguaDevice;
 								parameters2["nomeLinguaDevice"] = CultureInfo.CurrentCulture.DisplayName;
-								var localTime2 = TimeZoneInfo.Local;
-								parameters2["timeZone"] = localTime2.DisplayName;
+								parameters2["timeZone"] = TimeZoneInfo.Local.DisplayName;
 								var wc = new WebClient();
 								wc.UploadValuesAsync(uri2, "POST", parameters2);
 								wc.UploadValuesCompleted += ModificaInterpreteCompleted;

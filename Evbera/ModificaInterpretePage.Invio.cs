@@ -47,11 +47,11 @@ namespace Evbera
 			string iban = enIban.Text;
 			// The picker date is turned into text with the current culture's format, so the exact
 			// shape of dataNascita depends on the device settings.
-			string[] ss = dpDataNascita.Date.ToString().Split(' ');
+			string[] partiData = dpDataNascita.Date.ToString().Split(' ');
 			// Keeps only the date part before the first space and turns dots into slashes. For
 			// example, "25.03.1990 00:00:00" becomes "25/03/1990". The same string is compared
 			// with Utils.GetCurrentDate() and later sent to the server.
-			string dataNascita = ss[0].Replace('.', '/');
+			string dataNascita = partiData[0].Replace('.', '/');
 			// All four permission statuses are read once, before any validation. A request made
 			// further down only updates these locals, so after granting, the user has to tap send
 			// again to get past that check.
@@ -1574,19 +1574,19 @@ namespace Evbera
 						string emailInterprete = CrossSettings.Current.GetValueOrDefault("email", "");
 						// Builds a label from the upper-case language code and the culture name,
 						// for example "IT - Italian (Italy)", for the error report.
-						string linguaDev = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
+						string lingua = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
 						// Sends an HTML-formatted report with the interpreter id, email, device
 						// language and screen name. The user has already seen the popup by this
 						// point.
-						Utils.InviaErrore("Un interprete ha riscontrato un errore del GPS<br><br><b>ID:</b> " + idInterprete + "<br><b>Email:</b> " + emailInterprete + "<br><b>Lingua Device:</b> " + linguaDev + "<br><b>Schermata:</b> ModificaInterpretePage/ModificaInterprete<br><b>Errore:</b> Errore del GPS");
+						Utils.InviaErrore("Un interprete ha riscontrato un errore del GPS<br><br><b>ID:</b> " + idInterprete + "<br><b>Email:</b> " + emailInterprete + "<br><b>Lingua Device:</b> " + lingua + "<br><b>Schermata:</b> ModificaInterpretePage/ModificaInterprete<br><b>Errore:</b> Errore del GPS");
 					}
 					else
 					{
 						// The server is probed with test.php first, and the upload goes ahead only
 						// when the result is exactly "OK". Any other text is shown to no one but
 						// is included in the error report below.
-						string x = Utils.GetHttpStatusCode("test.php");
-						if (x.Equals("OK"))
+						string httpStatusCode = Utils.GetHttpStatusCode("test.php");
+						if (httpStatusCode.Equals("OK"))
 						{
 							// Normalises the decimal separator so that the server and settings
 							// always get a dot. For example, "45,4642" becomes "45.4642".
@@ -1631,35 +1631,35 @@ namespace Evbera
 							// the meaning of the stored value.
 							int specializzazione = piSpecializzazione.SelectedIndex + 1;
 							string linguaInterpretata1 = piLinguaInterpretata.SelectedItem.ToString();
-							// linguaInterpretata collects every chosen language, comma-joined,
+							// lingueInterpretate collects every chosen language, comma-joined,
 							// only so that duplicates can be checked. The server receives each
 							// language in its own parameter.
-							string linguaInterpretata = linguaInterpretata1;
+							string lingueInterpretate = linguaInterpretata1;
 							string linguaInterpretata2 = "";
 							// Optional pickers left unset keep "" and are still sent as empty
 							// parameters.
 							if (piLinguaInterpretata2.SelectedIndex > -1)
 							{
 								linguaInterpretata2 = piLinguaInterpretata2.SelectedItem.ToString();
-								linguaInterpretata = linguaInterpretata + "," + linguaInterpretata2;
+								lingueInterpretate = lingueInterpretate + "," + linguaInterpretata2;
 							}
 							string linguaInterpretata3 = "";
 							if (piLinguaInterpretata3.SelectedIndex > -1)
 							{
 								linguaInterpretata3 = piLinguaInterpretata3.SelectedItem.ToString();
-								linguaInterpretata = linguaInterpretata + "," + linguaInterpretata3;
+								lingueInterpretate = lingueInterpretate + "," + linguaInterpretata3;
 							}
 							string linguaInterpretata4 = "";
 							if (piLinguaInterpretata4.SelectedIndex > -1)
 							{
 								linguaInterpretata4 = piLinguaInterpretata4.SelectedItem.ToString();
-								linguaInterpretata = linguaInterpretata + "," + linguaInterpretata4;
+								lingueInterpretate = lingueInterpretate + "," + linguaInterpretata4;
 							}
 							string linguaInterpretata5 = "";
 							if (piLinguaInterpretata5.SelectedIndex > -1)
 							{
 								linguaInterpretata5 = piLinguaInterpretata5.SelectedItem.ToString();
-								linguaInterpretata = linguaInterpretata + "," + linguaInterpretata5;
+								lingueInterpretate = lingueInterpretate + "," + linguaInterpretata5;
 							}
 							// The sector language is optional and is sent as "" when not chosen.
 							string linguaSettoriale = "";
@@ -1669,12 +1669,12 @@ namespace Evbera
 							}
 							// With one language there is no comma and nothing to compare, so the
 							// duplicate check is skipped and the else branch uploads directly.
-							if (linguaInterpretata.Contains(","))
+							if (lingueInterpretate.Contains(","))
 							{
 								// Any repeated language in slots 1 to 5 blocks the upload. For
 								// example, "EN,FR,EN" is rejected. Gaps left by unset pickers are
 								// not added to the joined string.
-								if (Utils.arrayContainsDuplicates(linguaInterpretata.Split(',')))
+								if (Utils.arrayContainsDuplicates(lingueInterpretate.Split(',')))
 								{
 									CrossSettings.Current.AddOrUpdateValue("isMessage", true);
 									if (linguaDevice.Equals("it"))
@@ -1766,11 +1766,11 @@ namespace Evbera
 									// time zone name as readable text, not as codes or offsets.
 									parameters["nomeLinguaDevice"] = CultureInfo.CurrentCulture.DisplayName;
 									parameters["timeZone"] = TimeZoneInfo.Local.DisplayName;
-									var wc = new WebClient();
+									var webClient = new WebClient();
 									// The upload is asynchronous. This method returns right away,
 									// and the result is handled in ModificaInterpreteCompleted.
-									wc.UploadValuesAsync(uri, "POST", parameters);
-									wc.UploadValuesCompleted += ModificaInterpreteCompleted;
+									webClient.UploadValuesAsync(uri, "POST", parameters);
+									webClient.UploadValuesCompleted += ModificaInterpreteCompleted;
 								}
 							}
 							else
@@ -1779,38 +1779,38 @@ namespace Evbera
 								// Its parameters match the multi-language branch, listed in a
 								// different order.
 								activityIndicator.IsRunning = true;
-								var uri2 = new Uri(Utils.url + "modifica_interprete.php");
-								NameValueCollection parameters2 = new NameValueCollection();
-								parameters2["idInterprete"] = idInterprete;
-								parameters2["nome"] = nome;
-								parameters2["cognome"] = cognome;
-								parameters2["nazione"] = nazione;
-								parameters2["dataNascita"] = dataNascita;
-								parameters2["sesso"] = sesso;
-								parameters2["disponibilitaGG1"] = disponibilitaGG1;
-								parameters2["disponibilitaGG2"] = disponibilitaGG2;
-								parameters2["disponibilitaHH1"] = disponibilitaHH1;
-								parameters2["disponibilitaHH2"] = disponibilitaHH2;
-								parameters2["telefono"] = telefono;
-								parameters2["indirizzo"] = indirizzo;
-								parameters2["residenza"] = residenza;
-								parameters2["iban"] = iban;
-								parameters2["linguaMadre"] = linguaMadre;
-								parameters2["specializzazione"] = specializzazione.ToString();
-								parameters2["linguaInterpretata"] = linguaInterpretata1;
-								parameters2["linguaInterpretata2"] = linguaInterpretata2;
-								parameters2["linguaInterpretata3"] = linguaInterpretata3;
-								parameters2["linguaInterpretata4"] = linguaInterpretata4;
-								parameters2["linguaInterpretata5"] = linguaInterpretata5;
-								parameters2["linguaSettoriale"] = linguaSettoriale;
-								parameters2["latitudine"] = latitudine;
-								parameters2["longitudine"] = longitudine;
-								parameters2["linguaDevice"] = linguaDevice;
-								parameters2["nomeLinguaDevice"] = CultureInfo.CurrentCulture.DisplayName;
-								parameters2["timeZone"] = TimeZoneInfo.Local.DisplayName;
-								var wc = new WebClient();
-								wc.UploadValuesAsync(uri2, "POST", parameters2);
-								wc.UploadValuesCompleted += ModificaInterpreteCompleted;
+								var uri = new Uri(Utils.url + "modifica_interprete.php");
+								NameValueCollection parameters = new NameValueCollection();
+								parameters["idInterprete"] = idInterprete;
+								parameters["nome"] = nome;
+								parameters["cognome"] = cognome;
+								parameters["nazione"] = nazione;
+								parameters["dataNascita"] = dataNascita;
+								parameters["sesso"] = sesso;
+								parameters["disponibilitaGG1"] = disponibilitaGG1;
+								parameters["disponibilitaGG2"] = disponibilitaGG2;
+								parameters["disponibilitaHH1"] = disponibilitaHH1;
+								parameters["disponibilitaHH2"] = disponibilitaHH2;
+								parameters["telefono"] = telefono;
+								parameters["indirizzo"] = indirizzo;
+								parameters["residenza"] = residenza;
+								parameters["iban"] = iban;
+								parameters["linguaMadre"] = linguaMadre;
+								parameters["specializzazione"] = specializzazione.ToString();
+								parameters["linguaInterpretata"] = linguaInterpretata1;
+								parameters["linguaInterpretata2"] = linguaInterpretata2;
+								parameters["linguaInterpretata3"] = linguaInterpretata3;
+								parameters["linguaInterpretata4"] = linguaInterpretata4;
+								parameters["linguaInterpretata5"] = linguaInterpretata5;
+								parameters["linguaSettoriale"] = linguaSettoriale;
+								parameters["latitudine"] = latitudine;
+								parameters["longitudine"] = longitudine;
+								parameters["linguaDevice"] = linguaDevice;
+								parameters["nomeLinguaDevice"] = CultureInfo.CurrentCulture.DisplayName;
+								parameters["timeZone"] = TimeZoneInfo.Local.DisplayName;
+								var webClient = new WebClient();
+								webClient.UploadValuesAsync(uri, "POST", parameters);
+								webClient.UploadValuesCompleted += ModificaInterpreteCompleted;
 							}
 						}
 						else
@@ -1869,10 +1869,10 @@ namespace Evbera
 							frameInvia.BorderColor = Color.FromHex("5f5f5f");
 							lblInvia.TextColor = Color.FromHex("5f5f5f");
 							string emailInterprete = CrossSettings.Current.GetValueOrDefault("email", "");
-							string linguaDev = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
-							// The report carries the probe result x as the error text, so the
+							string lingua = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
+							// The report carries the probe result httpStatusCode as the error text, so the
 							// server-side diagnosis depends on what GetHttpStatusCode returns.
-							Utils.InviaErrore("Un interprete ha riscontrato un errore di connessione<br><br><b>ID:</b> " + idInterprete + "<br><b>Email:</b> " + emailInterprete + "<br><b>Lingua Device:</b> " + linguaDev + "<br><b>Schermata:</b> ModificaInterpretePage/ModificaInterprete<br><b>Errore:</b> " + x);
+							Utils.InviaErrore("Un interprete ha riscontrato un errore di connessione<br><br><b>ID:</b> " + idInterprete + "<br><b>Email:</b> " + emailInterprete + "<br><b>Lingua Device:</b> " + lingua + "<br><b>Schermata:</b> ModificaInterpretePage/ModificaInterprete<br><b>Errore:</b> " + httpStatusCode);
 						}
 					}
 
@@ -1936,8 +1936,8 @@ namespace Evbera
 					// from the branches above are not in scope here.
 					string idInterprete = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
 					string emailInterprete = CrossSettings.Current.GetValueOrDefault("email", "");
-					string linguaDev = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
-					Utils.InviaErrore("Un interprete ha riscontrato un errore del GPS<br><br><b>ID:</b> " + idInterprete + "<br><b>Email:</b> " + emailInterprete + "<br><b>Lingua Device:</b> " + linguaDev + "<br><b>Schermata:</b> ModificaInterpretePage/ModificaInterprete<br><b>Errore:</b> " + ex.Message);
+					string lingua = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
+					Utils.InviaErrore("Un interprete ha riscontrato un errore del GPS<br><br><b>ID:</b> " + idInterprete + "<br><b>Email:</b> " + emailInterprete + "<br><b>Lingua Device:</b> " + lingua + "<br><b>Schermata:</b> ModificaInterpretePage/ModificaInterprete<br><b>Errore:</b> " + ex.Message);
 				}
 			}
 		}

@@ -136,7 +136,7 @@ namespace Evbera
 
                 //Invio un'email al sistema contenente un errore del sistema
                 String idInterprete = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
-                String email = CrossSettings.Current.GetValueOrDefault("email", "");
+                String emailInterprete = CrossSettings.Current.GetValueOrDefault("email", "");
                 // Example: with device language "it" and an Italian culture, this gives "IT - "
                 // followed by the culture's display name. This lets the operators see both the
                 // short code used to pick the message and the full culture.
@@ -145,7 +145,7 @@ namespace Evbera
                 // in the operators' report next to the screen name.
                 Utils.InviaErrore("Un interprete ha riscontrato un errore<br><br>" +
                                   "<b>ID:</b> " + idInterprete + "<br>" +
-                                  "<b>Email:</b> " + email + "<br>" +
+                                  "<b>Email:</b> " + emailInterprete + "<br>" +
                                   "<b>Lingua Device:</b> " + lingua + "<br>" +
                                   "<b>Schermata:</b> ModificaInterpretePage/ModificaInterprete<br>" +
                                   "<b>Errore:</b>" + response);

@@ -36,10 +36,10 @@ namespace Evbera
             // DateTime.ToString() uses the current culture. Splitting on the space keeps only the
             // date part, and the separators are made into '/'. For example, "25.12.1990 00:00:00"
             // becomes "25/12/1990" and "1990-12-25 00:00:00" becomes "1990/12/25".
-            String[] dataNascitaStringa = dpDataNascita.Date.ToString().Split(' ');
+            String[] partiDataNascita = dpDataNascita.Date.ToString().Split(' ');
             // This text is both compared with Utils.GetCurrentDate() and posted as dataNascita.
             // The comparison only matches when both sides produce the same textual form.
-            String dataNascita = dataNascitaStringa[0].Replace('.', '/').Replace('-', '/');
+            String dataNascita = partiDataNascita[0].Replace('.', '/').Replace('-', '/');
 
             // All four permission states are read once, before any check runs. A request made in a
             // branch below does not let this tap go on to the upload. The next tap reads the
@@ -793,18 +793,17 @@ namespace Evbera
                 {
 
 
-                    var locator = CrossGeolocator.Current;
 
                     // The timeout is Utils.timeoutGPS seconds. The null and false arguments pass
                     // no cancellation token and do not ask for heading. A timeout or other failure
                     // here ends up in the catch.
-                    var ts = await locator.GetPositionAsync(TimeSpan.FromSeconds(Utils.timeoutGPS), null, false);
+                    var position = await CrossGeolocator.Current.GetPositionAsync(TimeSpan.FromSeconds(Utils.timeoutGPS), null, false);
 
                     // double.ToString() follows the current culture, so on comma-decimal locales
                     // this gives "45,4642" instead of "45.4642". The replacement further down
                     // normalizes that before posting.
-                    String latitude = ts.Latitude.ToString();
-                    String longitude = ts.Longitude.ToString();
+                    String latitude = position.Latitude.ToString();
+                    String longitude = position.Longitude.ToString();
 
                     if ((String.IsNullOrEmpty(latitude)) || (String.IsNullOrEmpty(longitude)))
                     {
@@ -848,14 +847,14 @@ namespace Evbera
 
                         // The language tag has the form "IT - Italian (Italy)": the uppercased
                         // device code, then the culture display name.
-                        String targhet = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
+                        String lingua = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
 
                         // The report body is HTML, with <br> and <b> used for layout. The values
                         // are concatenated as they are.
                         Utils.InviaErrore("Un utente ha riscontrato un errore del GPS<br><br>" +
                             "<b>ID:</b> " + idUtente + "<br>" +
                             "<b>Numero Carta:</b> " + numeroCarta + "<br>" +
-                            "<b>Lingua Device:</b> " + targhet + "<br>" +
+                            "<b>Lingua Device:</b> " + lingua + "<br>" +
                             "<b>Schermata:</b> IscrizioneUtentePage/IscrizioneUtente<br>" +
                             "<b>Errore:</b>Errore del GPS");
                     }
@@ -980,12 +979,12 @@ namespace Evbera
                             // account id exists yet during sign-up.
                             String idUtente = CrossSettings.Current.GetValueOrDefault("idUtente", "");
 
-                            String targhet = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
+                            String lingua = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
 
                             Utils.InviaErrore("Un utente ha riscontrato un errore di connessione<br><br>" +
                                 "<b>ID:</b> " + idUtente + "<br>" +
                                 "<b>Email:</b> " + email + "<br>" +
-                                "<b>Lingua Device:</b> " + targhet + "<br>" +
+                                "<b>Lingua Device:</b> " + lingua + "<br>" +
                                 "<b>Schermata:</b> IscrizioneUtentePage/IscrizioneUtente<br>" +
                                 "<b>Errore:</b> " + httpStatusCode);
                         }
@@ -1036,14 +1035,14 @@ namespace Evbera
 
                     String numeroCarta = CrossSettings.Current.GetValueOrDefault("numeroCarta", "");
 
-                    String targhet = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
+                    String lingua = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
 
                     // The report carries the exception message, so the actual failure can be told
                     // apart even though the user always sees a GPS error.
                     Utils.InviaErrore("Un utente ha riscontrato un errore del GPS<br><br>" +
                         "<b>ID:</b> " + idUtente + "<br>" +
                         "<b>Numero Carta:</b> " + numeroCarta + "<br>" +
-                        "<b>Lingua Device:</b> " + targhet + "<br>" +
+                        "<b>Lingua Device:</b> " + lingua + "<br>" +
                         "<b>Schermata:</b> IscrizioneUtentePage/IscrizioneUtente<br>" +
                         "<b>Errore:</b> " + ex.Message);
                 }

@@ -229,18 +229,18 @@ namespace Evbera
                 // A success reply is read as pipe-separated fields: 0 id, 1 card number, 2
                 // services phone, 3 phone, 4 a URL. A reply with fewer than five fields took the
                 // error branch above.
-                string[] totRowsTables = result.Split(new Char[] { '|' });
+                string[] campi = result.Split(new Char[] { '|' });
                 // Kept in settings so other screens, such as SOS below, can tell a registered user
                 // exists.
-                CrossSettings.Current.AddOrUpdateValue("idUtente", totRowsTables[0]);
-                CrossSettings.Current.AddOrUpdateValue("numeroCarta", totRowsTables[1]);
-                CrossSettings.Current.AddOrUpdateValue("telefonoServizi", totRowsTables[2]);
-                CrossSettings.Current.AddOrUpdateValue("telefono", totRowsTables[3]);
+                CrossSettings.Current.AddOrUpdateValue("idUtente", campi[0]);
+                CrossSettings.Current.AddOrUpdateValue("numeroCarta", campi[1]);
+                CrossSettings.Current.AddOrUpdateValue("telefonoServizi", campi[2]);
+                CrossSettings.Current.AddOrUpdateValue("telefono", campi[3]);
                 // The card number is also shown on screen, in a frame that stays hidden until
                 // registration succeeds.
-                lblCarta.Text = totRowsTables[1];
+                lblCarta.Text = campi[1];
                 frameCarta.IsVisible = true;
-                var newUrlTraffico = totRowsTables[4];
+                var newUrlTraffico = campi[4];
                 // The URL comes from the server reply. The request is sent only for its side
                 // effect; the response is not read, only closed.
                 var req = (HttpWebRequest)HttpWebRequest.Create(newUrlTraffico);
@@ -249,8 +249,8 @@ namespace Evbera
                 // below still run: the registration itself is done.
                 try
                 {
-                    HttpWebResponse resSist = (HttpWebResponse)req.GetResponse();
-                    resSist.Close();
+                    HttpWebResponse risposta = (HttpWebResponse)req.GetResponse();
+                    risposta.Close();
                 }
                 catch (WebException)
                 {

@@ -255,7 +255,7 @@ namespace Evbera
             messaggiPopupPage.GetSlRecuperaPassword.IsVisible = false;
             messaggiPopupPage.GetBtnInvia.IsVisible = false;
 
-            var s = new HtmlWebViewSource();
+            var bodyHtmlWebViewSource = new HtmlWebViewSource();
             StringBuilder stringBuilder = new StringBuilder("");
 
             // The policy text comes in Italian only for "it". Every other language, including
@@ -456,8 +456,8 @@ namespace Evbera
             }
             // The HTML is rebuilt and reassigned on every call. The text always follows
             // linguaDevice, even though the same popup instance is reused.
-            s.Html = stringBuilder.ToString();
-            messaggiPopupPage.GetWvPrivacyCondizioniServizio.Source = s;
+            bodyHtmlWebViewSource.Html = stringBuilder.ToString();
+            messaggiPopupPage.GetWvPrivacyCondizioniServizio.Source = bodyHtmlWebViewSource;
             
             // The WebView and the accept button are shown again on every call, because
             // OpenLinkBanner hides both when it reuses the popup.

@@ -413,10 +413,10 @@ namespace Evbera
                 // data[9] and data[10] are the first and last available day, and data[11] and
                 // data[12] are the start and end hour. The hours are shown as received, with no
                 // translation.
-                string gg = data[9];
-                string hh1 = data[10];
-                string hh = data[11];
-                string hh2 = data[12];
+                string disponibilitaGG1 = data[9];
+                string disponibilitaGG2 = data[10];
+                string disponibilitaHH1 = data[11];
+                string disponibilitaHH2 = data[12];
                 string gg1 = "";
                 string gg2 = "";
 
@@ -428,7 +428,7 @@ namespace Evbera
                 // The stored start day may come in any of eleven languages, so every spelling is
                 // accepted and then re-rendered in the device language. A value matching none of
                 // them leaves gg1 empty, and the label shows only the connecting words.
-                if(gg.Equals("Lunedì") || gg.Equals("Lunes") || gg.Equals("Lundi") || gg.Equals("Segunda-feira") || gg.Equals("понедельник") || gg.Equals("Montag") || gg.Equals("الإثنين") || gg.Equals("星期一") || gg.Equals("Mandag") || gg.Equals("Luni") || gg.Equals("Monday"))
+                if(disponibilitaGG1.Equals("Lunedì") || disponibilitaGG1.Equals("Lunes") || disponibilitaGG1.Equals("Lundi") || disponibilitaGG1.Equals("Segunda-feira") || disponibilitaGG1.Equals("понедельник") || disponibilitaGG1.Equals("Montag") || disponibilitaGG1.Equals("الإثنين") || disponibilitaGG1.Equals("星期一") || disponibilitaGG1.Equals("Mandag") || disponibilitaGG1.Equals("Luni") || disponibilitaGG1.Equals("Monday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -472,14 +472,14 @@ namespace Evbera
                     }
                     else
                     {
-                        // This runs only when gg matched Monday and the device language is none of
+                        // This runs only when disponibilitaGG1 matched Monday and the device language is none of
                         // the listed ones. It is the only place the birth date keeps year-first
                         // order, and each day branch repeats it.
                         lblDataNascita.Text = dataNascita[0] + "/" + dataNascita[1] + "/" + dataNascita[2];
                         gg1 = "Monday";
                     }
                 }
-                else if (gg.Equals("Martedì") || gg.Equals("Martes") || gg.Equals("Mardi") || gg.Equals("Terça-feira") || gg.Equals("вторник") || gg.Equals("Dienstag") || gg.Equals("الثلاثاء") || gg.Equals("星期二") || gg.Equals("Tirsdag") || gg.Equals("Marti") || gg.Equals("Tuesday"))
+                else if (disponibilitaGG1.Equals("Martedì") || disponibilitaGG1.Equals("Martes") || disponibilitaGG1.Equals("Mardi") || disponibilitaGG1.Equals("Terça-feira") || disponibilitaGG1.Equals("вторник") || disponibilitaGG1.Equals("Dienstag") || disponibilitaGG1.Equals("الثلاثاء") || disponibilitaGG1.Equals("星期二") || disponibilitaGG1.Equals("Tirsdag") || disponibilitaGG1.Equals("Marti") || disponibilitaGG1.Equals("Tuesday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -527,7 +527,7 @@ namespace Evbera
                         gg1 = "Tuesday";
                     }
                 }
-                else if (gg.Equals("Mercoledì") || gg.Equals("Miércoles") || gg.Equals("Mercredi") || gg.Equals("Quarta-feira") || gg.Equals("среда") || gg.Equals("Mittwoch") || gg.Equals("الأربعاء") || gg.Equals("星期三") || gg.Equals("Onsdag") || gg.Equals("Miercuri") || gg.Equals("Wednesday"))
+                else if (disponibilitaGG1.Equals("Mercoledì") || disponibilitaGG1.Equals("Miércoles") || disponibilitaGG1.Equals("Mercredi") || disponibilitaGG1.Equals("Quarta-feira") || disponibilitaGG1.Equals("среда") || disponibilitaGG1.Equals("Mittwoch") || disponibilitaGG1.Equals("الأربعاء") || disponibilitaGG1.Equals("星期三") || disponibilitaGG1.Equals("Onsdag") || disponibilitaGG1.Equals("Miercuri") || disponibilitaGG1.Equals("Wednesday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -575,7 +575,7 @@ namespace Evbera
                         gg1 = "Wednesday";
                     }
                 }
-                else if (gg.Equals("Giovedì") || gg.Equals("Jueves") || gg.Equals("Jeudi") || gg.Equals("Quinta-feira") || gg.Equals("четверг") || gg.Equals("Donnerstag") || gg.Equals("الخميس") || gg.Equals("星期四") || gg.Equals("Torsdag") || gg.Equals("Joi") || gg.Equals("Thursday"))
+                else if (disponibilitaGG1.Equals("Giovedì") || disponibilitaGG1.Equals("Jueves") || disponibilitaGG1.Equals("Jeudi") || disponibilitaGG1.Equals("Quinta-feira") || disponibilitaGG1.Equals("четверг") || disponibilitaGG1.Equals("Donnerstag") || disponibilitaGG1.Equals("الخميس") || disponibilitaGG1.Equals("星期四") || disponibilitaGG1.Equals("Torsdag") || disponibilitaGG1.Equals("Joi") || disponibilitaGG1.Equals("Thursday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -623,7 +623,7 @@ namespace Evbera
                         gg1 = "Thursday";
                     }
                 }
-                else if (gg.Equals("Venerdì") || gg.Equals("Viernes") || gg.Equals("Vendredi") || gg.Equals("Sexta-feira") || gg.Equals("пятница") || gg.Equals("Freitag") || gg.Equals("الجمعة") || gg.Equals("星期五") || gg.Equals("Fredag") || gg.Equals("Vineri") || gg.Equals("Friday"))
+                else if (disponibilitaGG1.Equals("Venerdì") || disponibilitaGG1.Equals("Viernes") || disponibilitaGG1.Equals("Vendredi") || disponibilitaGG1.Equals("Sexta-feira") || disponibilitaGG1.Equals("пятница") || disponibilitaGG1.Equals("Freitag") || disponibilitaGG1.Equals("الجمعة") || disponibilitaGG1.Equals("星期五") || disponibilitaGG1.Equals("Fredag") || disponibilitaGG1.Equals("Vineri") || disponibilitaGG1.Equals("Friday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -671,7 +671,7 @@ namespace Evbera
                         gg1 = "Friday";
                     }
                 }
-                else if (gg.Equals("Sabato") || gg.Equals("Sábado") || gg.Equals("Samedi") || gg.Equals("Sábado") || gg.Equals("суббота") || gg.Equals("Samstag") || gg.Equals("السبت") || gg.Equals("安息日") || gg.Equals("Lørdag") || gg.Equals("Sambata") || gg.Equals("Saturday"))
+                else if (disponibilitaGG1.Equals("Sabato") || disponibilitaGG1.Equals("Sábado") || disponibilitaGG1.Equals("Samedi") || disponibilitaGG1.Equals("Sábado") || disponibilitaGG1.Equals("суббота") || disponibilitaGG1.Equals("Samstag") || disponibilitaGG1.Equals("السبت") || disponibilitaGG1.Equals("安息日") || disponibilitaGG1.Equals("Lørdag") || disponibilitaGG1.Equals("Sambata") || disponibilitaGG1.Equals("Saturday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -719,7 +719,7 @@ namespace Evbera
                         gg1 = "Saturday";
                     }
                 }
-                else if (gg.Equals("Domenica") || gg.Equals("Domingo") || gg.Equals("Dimanche") || gg.Equals("Domingo") || gg.Equals("воскресенье") || gg.Equals("Sonntag") || gg.Equals("الأحد") || gg.Equals("星期天") || gg.Equals("Søndag") || gg.Equals("Duminica") || gg.Equals("Sunday"))
+                else if (disponibilitaGG1.Equals("Domenica") || disponibilitaGG1.Equals("Domingo") || disponibilitaGG1.Equals("Dimanche") || disponibilitaGG1.Equals("Domingo") || disponibilitaGG1.Equals("воскресенье") || disponibilitaGG1.Equals("Sonntag") || disponibilitaGG1.Equals("الأحد") || disponibilitaGG1.Equals("星期天") || disponibilitaGG1.Equals("Søndag") || disponibilitaGG1.Equals("Duminica") || disponibilitaGG1.Equals("Sunday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -768,10 +768,10 @@ namespace Evbera
                     }
                 }
 
-                // hh1 (data[10]) is the end day of the availability range and is mapped the same
-                // way as gg. Unlike the start-day branches, its English fallback leaves the birth
+                // disponibilitaGG2 (data[10]) is the end day of the availability range and is mapped the same
+                // way as disponibilitaGG1. Unlike the start-day branches, its English fallback leaves the birth
                 // date untouched.
-                if (hh1.Equals("Lunedì") || hh1.Equals("Lunes") || hh1.Equals("Lundi") || hh1.Equals("Segunda-feira") || hh1.Equals("понедельник") || hh1.Equals("Montag") || hh1.Equals("الإثنين") || hh1.Equals("星期一") || hh1.Equals("Mandag") || hh1.Equals("Luni") || hh1.Equals("Monday"))
+                if (disponibilitaGG2.Equals("Lunedì") || disponibilitaGG2.Equals("Lunes") || disponibilitaGG2.Equals("Lundi") || disponibilitaGG2.Equals("Segunda-feira") || disponibilitaGG2.Equals("понедельник") || disponibilitaGG2.Equals("Montag") || disponibilitaGG2.Equals("الإثنين") || disponibilitaGG2.Equals("星期一") || disponibilitaGG2.Equals("Mandag") || disponibilitaGG2.Equals("Luni") || disponibilitaGG2.Equals("Monday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -818,7 +818,7 @@ namespace Evbera
                         gg2 = "Monday";
                     }
                 }
-                else if (hh1.Equals("Martedì") || hh1.Equals("Martes") || hh1.Equals("Mardi") || hh1.Equals("Terça-feira") || hh1.Equals("вторник") || hh1.Equals("Dienstag") || hh1.Equals("الثلاثاء") || hh1.Equals("星期二") || hh1.Equals("Tirsdag") || hh1.Equals("Marti") || hh1.Equals("Tuesday"))
+                else if (disponibilitaGG2.Equals("Martedì") || disponibilitaGG2.Equals("Martes") || disponibilitaGG2.Equals("Mardi") || disponibilitaGG2.Equals("Terça-feira") || disponibilitaGG2.Equals("вторник") || disponibilitaGG2.Equals("Dienstag") || disponibilitaGG2.Equals("الثلاثاء") || disponibilitaGG2.Equals("星期二") || disponibilitaGG2.Equals("Tirsdag") || disponibilitaGG2.Equals("Marti") || disponibilitaGG2.Equals("Tuesday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -865,7 +865,7 @@ namespace Evbera
                         gg2 = "Tuesday";
                     }
                 }
-                else if (hh1.Equals("Mercoledì") || hh1.Equals("Miércoles") || hh1.Equals("Mercredi") || hh1.Equals("Quarta-feira") || hh1.Equals("среда") || hh1.Equals("Mittwoch") || hh1.Equals("الأربعاء") || hh1.Equals("星期三") || hh1.Equals("Onsdag") || hh1.Equals("Miercuri") || hh1.Equals("Wednesday"))
+                else if (disponibilitaGG2.Equals("Mercoledì") || disponibilitaGG2.Equals("Miércoles") || disponibilitaGG2.Equals("Mercredi") || disponibilitaGG2.Equals("Quarta-feira") || disponibilitaGG2.Equals("среда") || disponibilitaGG2.Equals("Mittwoch") || disponibilitaGG2.Equals("الأربعاء") || disponibilitaGG2.Equals("星期三") || disponibilitaGG2.Equals("Onsdag") || disponibilitaGG2.Equals("Miercuri") || disponibilitaGG2.Equals("Wednesday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -912,7 +912,7 @@ namespace Evbera
                         gg2 = "Wednesday";
                     }
                 }
-                else if (hh1.Equals("Giovedì") || hh1.Equals("Jueves") || hh1.Equals("Jeudi") || hh1.Equals("Quinta-feira") || hh1.Equals("четверг") || hh1.Equals("Donnerstag") || hh1.Equals("الخميس") || hh1.Equals("星期四") || hh1.Equals("Torsdag") || hh1.Equals("Joi") || hh1.Equals("Thursday"))
+                else if (disponibilitaGG2.Equals("Giovedì") || disponibilitaGG2.Equals("Jueves") || disponibilitaGG2.Equals("Jeudi") || disponibilitaGG2.Equals("Quinta-feira") || disponibilitaGG2.Equals("четверг") || disponibilitaGG2.Equals("Donnerstag") || disponibilitaGG2.Equals("الخميس") || disponibilitaGG2.Equals("星期四") || disponibilitaGG2.Equals("Torsdag") || disponibilitaGG2.Equals("Joi") || disponibilitaGG2.Equals("Thursday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -959,7 +959,7 @@ namespace Evbera
                         gg2 = "Thursday";
                     }
                 }
-                else if (hh1.Equals("Venerdì") || hh1.Equals("Viernes") || hh1.Equals("Vendredi") || hh1.Equals("Sexta-feira") || hh1.Equals("пятница") || hh1.Equals("Freitag") || hh1.Equals("الجمعة") || hh1.Equals("星期五") || hh1.Equals("Fredag") || hh1.Equals("Vineri") || hh1.Equals("Friday"))
+                else if (disponibilitaGG2.Equals("Venerdì") || disponibilitaGG2.Equals("Viernes") || disponibilitaGG2.Equals("Vendredi") || disponibilitaGG2.Equals("Sexta-feira") || disponibilitaGG2.Equals("пятница") || disponibilitaGG2.Equals("Freitag") || disponibilitaGG2.Equals("الجمعة") || disponibilitaGG2.Equals("星期五") || disponibilitaGG2.Equals("Fredag") || disponibilitaGG2.Equals("Vineri") || disponibilitaGG2.Equals("Friday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -1006,7 +1006,7 @@ namespace Evbera
                         gg2 = "Friday";
                     }
                 }
-                else if (hh1.Equals("Sabato") || hh1.Equals("Sábado") || hh1.Equals("Samedi") || hh1.Equals("Sábado") || hh1.Equals("суббота") || hh1.Equals("Samstag") || hh1.Equals("السبت") || hh1.Equals("安息日") || hh1.Equals("Lørdag") || hh1.Equals("Sambata") || hh1.Equals("Saturday"))
+                else if (disponibilitaGG2.Equals("Sabato") || disponibilitaGG2.Equals("Sábado") || disponibilitaGG2.Equals("Samedi") || disponibilitaGG2.Equals("Sábado") || disponibilitaGG2.Equals("суббота") || disponibilitaGG2.Equals("Samstag") || disponibilitaGG2.Equals("السبت") || disponibilitaGG2.Equals("安息日") || disponibilitaGG2.Equals("Lørdag") || disponibilitaGG2.Equals("Sambata") || disponibilitaGG2.Equals("Saturday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -1053,7 +1053,7 @@ namespace Evbera
                         gg2 = "Saturday";
                     }
                 }
-                else if (hh1.Equals("Domenica") || hh1.Equals("Domingo") || hh1.Equals("Dimanche") || hh1.Equals("Domingo") || hh1.Equals("воскресенье") || hh1.Equals("Sonntag") || hh1.Equals("الأحد") || hh1.Equals("星期天") || hh1.Equals("Søndag") || hh1.Equals("Duminica") || hh1.Equals("Sunday"))
+                else if (disponibilitaGG2.Equals("Domenica") || disponibilitaGG2.Equals("Domingo") || disponibilitaGG2.Equals("Dimanche") || disponibilitaGG2.Equals("Domingo") || disponibilitaGG2.Equals("воскресенье") || disponibilitaGG2.Equals("Sonntag") || disponibilitaGG2.Equals("الأحد") || disponibilitaGG2.Equals("星期天") || disponibilitaGG2.Equals("Søndag") || disponibilitaGG2.Equals("Duminica") || disponibilitaGG2.Equals("Sunday"))
                 {
                     if (linguaDevice.Equals("it"))
                     {
@@ -1106,57 +1106,57 @@ namespace Evbera
                 if (linguaDevice.Equals("it"))
                 {
                     lblGG.Text = "da " + gg1 + " a " + gg2;
-                    lblHH.Text = "da " + hh + " a " + hh2;
+                    lblHH.Text = "da " + disponibilitaHH1 + " a " + disponibilitaHH2;
                 }
                 else if (linguaDevice.Equals("es"))
                 {
                     lblGG.Text = "de " + gg1 + " a " + gg2;
-                    lblHH.Text = "de " + hh + " a " + hh2;
+                    lblHH.Text = "de " + disponibilitaHH1 + " a " + disponibilitaHH2;
                 }
                 else if (linguaDevice.Equals("fr"))
                 {
                     lblGG.Text = "de " + gg1 + " à " + gg2;
-                    lblHH.Text = "de " + hh + " à " + hh2;
+                    lblHH.Text = "de " + disponibilitaHH1 + " à " + disponibilitaHH2;
                 }
                 else if (linguaDevice.Equals("pt"))
                 {
                     lblGG.Text = "de " + gg1 + " para " + gg2;
-                    lblHH.Text = "de " + hh + " para " + hh2;
+                    lblHH.Text = "de " + disponibilitaHH1 + " para " + disponibilitaHH2;
                 }
                 else if (linguaDevice.Equals("ru"))
                 {
                     lblGG.Text = "от " + gg1 + " до " + gg2;
-                    lblHH.Text = "от " + hh + " до " + hh2;
+                    lblHH.Text = "от " + disponibilitaHH1 + " до " + disponibilitaHH2;
                 }
                 else if (linguaDevice.Equals("de"))
                 {
                     lblGG.Text = "von " + gg1 + " zu " + gg2;
-                    lblHH.Text = "von " + hh + " zu " + hh2;
+                    lblHH.Text = "von " + disponibilitaHH1 + " zu " + disponibilitaHH2;
                 }
                 else if (linguaDevice.Equals("ar"))
                 {
                     lblGG.Text = "من " + gg1 + " إلى " + gg2;
-                    lblHH.Text = "من " + hh + " إلى " + hh2;
+                    lblHH.Text = "من " + disponibilitaHH1 + " إلى " + disponibilitaHH2;
                 }
                 else if (linguaDevice.Equals("zh"))
                 {
                     lblGG.Text = "從 " + gg1 + " 至 " + gg2;
-                    lblHH.Text = "從 " + hh + " 至 " + hh2;
+                    lblHH.Text = "從 " + disponibilitaHH1 + " 至 " + disponibilitaHH2;
                 }
                 else if (linguaDevice.Equals("da"))
                 {
                     lblGG.Text = "fra " + gg1 + " til " + gg2;
-                    lblHH.Text = "fra " + hh + " til " + hh2;
+                    lblHH.Text = "fra " + disponibilitaHH1 + " til " + disponibilitaHH2;
                 }
                 else if (linguaDevice.Equals("ro"))
                 {
                     lblGG.Text = "din " + gg1 + " la " + gg2;
-                    lblHH.Text = "din " + hh + " la " + hh2;
+                    lblHH.Text = "din " + disponibilitaHH1 + " la " + disponibilitaHH2;
                 }
                 else
                 {
                     lblGG.Text = "from " + gg1 + " to " + gg2;
-                    lblHH.Text = "from " + hh + " to " + hh2;
+                    lblHH.Text = "from " + disponibilitaHH1 + " to " + disponibilitaHH2;
                 }
 
                 // Only the localized end day is persisted. It is saved in the device language, not

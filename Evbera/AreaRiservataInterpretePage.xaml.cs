@@ -371,37 +371,36 @@ namespace Evbera
 				lblChiamate.Text = data[27];
 				lblRisposte.Text = data[28];
 				lblConferenze.Text = data[29];
-				string l2, l3, l4, l5, l6;
 				// The interpreted languages are trimmed so a field holding only spaces counts as
 				// empty and keeps its frame hidden.
-				l2 = data[19].Trim();
-				l3 = data[20].Trim();
-				l4 = data[21].Trim();
-				l5 = data[22].Trim();
-				l6 = data[23].Trim();
+				string linguaInterpretata1 = data[19].Trim();
+				string linguaInterpretata2 = data[20].Trim();
+				string linguaInterpretata3 = data[21].Trim();
+				string linguaInterpretata4 = data[22].Trim();
+				string linguaInterpretata5 = data[23].Trim();
 
 				// The first interpreted language is always shown, even when empty.
-				lblLinguaInterpretata.Text = l2;
+				lblLinguaInterpretata.Text = linguaInterpretata1;
 				// Frames 2 to 5 are only ever made visible here, never hidden again. A later call
 				// with fewer languages keeps the earlier frames showing.
-				if (!string.IsNullOrEmpty(l3))
+				if (!string.IsNullOrEmpty(linguaInterpretata2))
 				{
-					lblLinguaInterpretata2.Text = l3;
+					lblLinguaInterpretata2.Text = linguaInterpretata2;
 					frameLinguaInterpretata2.IsVisible = true;
 				}
-				if (!string.IsNullOrEmpty(l4))
+				if (!string.IsNullOrEmpty(linguaInterpretata3))
 				{
-					lblLinguaInterpretata3.Text = l4;
+					lblLinguaInterpretata3.Text = linguaInterpretata3;
 					frameLinguaInterpretata3.IsVisible = true;
 				}
-				if (!string.IsNullOrEmpty(l5))
+				if (!string.IsNullOrEmpty(linguaInterpretata4))
 				{
-					lblLinguaInterpretata4.Text = l5;
+					lblLinguaInterpretata4.Text = linguaInterpretata4;
 					frameLinguaInterpretata4.IsVisible = true;
 				}
-				if (!string.IsNullOrEmpty(l6))
+				if (!string.IsNullOrEmpty(linguaInterpretata5))
 				{
-					lblLinguaInterpretata5.Text = l6;
+					lblLinguaInterpretata5.Text = linguaInterpretata5;
 					frameLinguaInterpretata5.IsVisible = true;
 				}
 

@@ -238,8 +238,8 @@ namespace Evbera
 				// A probe request is made to test.php before the upload. Only the exact string
 				// "OK" lets the upload go ahead. Any other value is shown as a connection error
 				// and is reported.
-				var errore = Utils.GetHttpStatusCode("test.php");
-				if (errore.Equals("OK"))
+				var httpStatusCode = Utils.GetHttpStatusCode("test.php");
+				if (httpStatusCode.Equals("OK"))
 				{
 					activityIndicator.IsRunning = true;
 					var uri = new Uri(Utils.url + "richiesta_utente.php");
@@ -321,7 +321,7 @@ namespace Evbera
 					+ email + "<br><b>Lingua Device:</b> "
 					+ linguaNomeDevice + "<br><b>Schermata:</b> "
 					+ "AreaRiservataInterpretePage/InviaDocumentoTradotto<br><b>Errore:</b> "
-					+ errore);
+					+ httpStatusCode);
 				}
 			}
 		}

@@ -120,8 +120,8 @@ namespace Evbera
 		{
             // The server is probed with test.php first. The profile request is sent only when that
             // probe reports "OK", and any other status text becomes the error reported below.
-            string codiceStato = Utils.GetHttpStatusCode("test.php");
-            if (codiceStato.Equals("OK"))
+            string httpStatusCode = Utils.GetHttpStatusCode("test.php");
+            if (httpStatusCode.Equals("OK"))
             {
                 activityIndicator.IsRunning = true;
 
@@ -195,7 +195,7 @@ namespace Evbera
                 string lingua = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
                 // The report body is HTML, with <br> and <b> tags, and embeds the probe status as
                 // the error text.
-                Utils.InviaErrore("Un interprete ha riscontrato un errore di connessione<br><br><b>ID:</b> " + idInterprete + "<br><b>Lingua Device:</b> " + lingua + "<br><b>Schermata:</b> AreaRiservataInterpretePage/GetInterprete<br><b>Errore:</b> " + codiceStato);
+                Utils.InviaErrore("Un interprete ha riscontrato un errore di connessione<br><br><b>ID:</b> " + idInterprete + "<br><b>Lingua Device:</b> " + lingua + "<br><b>Schermata:</b> AreaRiservataInterpretePage/GetInterprete<br><b>Errore:</b> " + httpStatusCode);
             }
         }
 		/// <summary>

@@ -299,11 +299,11 @@ namespace Evbera
 					var idUtente = CrossSettings.Current.GetValueOrDefault("idUtente", string.Empty);
 					var numeroCarta = CrossSettings.Current.GetValueOrDefault("numeroCarta", string.Empty);
 					//	controllo il sito sia up
-					var checkSito = Utils.GetHttpStatusCode("test.php");
+					var httpStatusCode = Utils.GetHttpStatusCode("test.php");
 					// GetHttpStatusCode is called synchronously on the UI thread before any
 					// upload; only the exact string "OK" counts as reachable, and any other value
 					// is shown nowhere but the admin report as the error text.
-					if (checkSito.Equals("OK"))
+					if (httpStatusCode.Equals("OK"))
 					{
 						//	mostro l'indicatore di attività
 						this.activityIndicator.IsRunning = true;
@@ -388,7 +388,7 @@ namespace Evbera
 							+ "<b>Numero Carta:</b> " + numeroCarta + "<br>"
 							+ "<b>Lingua Device:</b> " + lingua + "<br>"
 							+ "<b>Schermata:</b> SelectFilePopupPage/InviaDocumento<br>"
-							+ "<b>Errore:</b> " + checkSito);
+							+ "<b>Errore:</b> " + httpStatusCode);
 					}
 				}
 			}

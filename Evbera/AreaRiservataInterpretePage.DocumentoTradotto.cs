@@ -95,10 +95,10 @@ namespace Evbera
 					lblMessaggio.TextColor = Color.White;
 					lblMessaggio.Text = file.FileName;
 					isDocument = true;
-					var ext = System.IO.Path.GetExtension(file.FileName);
+					var estensione = System.IO.Path.GetExtension(file.FileName);
 					// The extension test is exact and case-sensitive, so "report.PDF" is rejected.
 					// A name without an extension gets "" from GetExtension and is rejected too.
-					if (ext.Equals(".pdf") || ext.Equals(".docx") || ext.Equals(".txt"))
+					if (estensione.Equals(".pdf") || estensione.Equals(".docx") || estensione.Equals(".txt"))
 					{
 						lblMessaggio.TextColor = Color.FromHex("ff7514");
 						lblMessaggio.Text = file.FileName;
@@ -313,13 +313,13 @@ namespace Evbera
 					}
 					// If no email is stored, the error report carries an empty email field.
 					string email = CrossSettings.Current.GetValueOrDefault("email", "");
-					var linguaNomeDevice = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
+					var lingua = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
 					// The report is HTML. It holds the interpreter ID, email, language and screen
 					// name, followed by the value returned by the probe.
 					Utils.InviaErrore("Un interprete ha riscontrato un errore di connessione<br><br><b>ID:</b> "
 					+ idInterprete + "<br><b>Email:</b> "
 					+ email + "<br><b>Lingua Device:</b> "
-					+ linguaNomeDevice + "<br><b>Schermata:</b> "
+					+ lingua + "<br><b>Schermata:</b> "
 					+ "AreaRiservataInterpretePage/InviaDocumentoTradotto<br><b>Errore:</b> "
 					+ httpStatusCode);
 				}
@@ -333,11 +333,11 @@ namespace Evbera
 		void InviaDocumentoTradottoCompleted(object sender, UploadValuesCompletedEventArgs e)
 		{
 			lblMessaggio.TextColor = Color.FromHex("ff7514");
-			var JsonString = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
+			var response = e.Error == null ? Encoding.UTF8.GetString(e.Result) : "error: " + e.Error.Message;
 			// Any reply that contains "error" (case-sensitive) counts as a server failure and is
 			// reported. This test comes before the exact matches below, so an exact reply that
 			// contained "error" would never reach them.
-			if (JsonString.Contains("error"))
+			if (response.Contains("error"))
 			{
 				if (linguaDevice.Equals("it"))
 				{
@@ -383,14 +383,14 @@ namespace Evbera
 				{
 					lblMessaggio.Text = "Server error. We apologize for the inconvenience, the server will be restored as soon as possible";
 				}
-				string nomeDevice = System.Globalization.CultureInfo.CurrentCulture.DisplayName;
+				string nomeLinguaDevice = System.Globalization.CultureInfo.CurrentCulture.DisplayName;
 				Utils.InviaErrore("Un interprete ha riscontrato un errore"
 				+ "<br><br><b>ID:</b> " + idInterprete + "<br><b>Lingua Device:</b> "
-				+ nomeDevice + "<br><b>Schermata:</b> "
+				+ nomeLinguaDevice + "<br><b>Schermata:</b> "
 				+ "AreaRiservataInterpretePage/InviaDocumento<br><b>Errore:</b>"
-				+ JsonString);
+				+ response);
 			}
-			else if (JsonString.Equals("Nessun documento tradotto da inviare"))
+			else if (response.Equals("Nessun documento tradotto da inviare"))
 			{
 				if (linguaDevice.Equals("it"))
 				{
@@ -437,7 +437,7 @@ namespace Evbera
 					lblMessaggio.Text = "There is no translated document to send";
 				}
 			}
-			else if (JsonString.Equals("Errore invio email"))
+			else if (response.Equals("Errore invio email"))
 			{
 				if (linguaDevice.Equals("it"))
 				{

@@ -106,9 +106,7 @@ namespace Evbera
 		//	seleziona il documento da inviare
 		private async void SelezionaDocumento(object sender, EventArgs e)
 		{
-			var statusPermesso = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
-
-			if (statusPermesso != PermissionStatus.Granted)
+			if (await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>() != PermissionStatus.Granted)
 			{
 				// The rationale dialog is shown only when the platform says one should be; the
 				// permission request below runs whether or not it was shown.

@@ -49,7 +49,7 @@ namespace Evbera
         /// True means InviaCompleted has not yet been attached to webClient. It becomes false after
         /// the first successful send and is never reset.
         /// </summary>
-        bool uploadValuesCompleted = true;
+        bool collegaInviaCompleted = true;
 
         public RichiestaServizioPage()
         {
@@ -351,9 +351,9 @@ namespace Evbera
         /// </summary>
         void OnSizeChanged(object sender, EventArgs e)
         {
-            int heightWebView = this.Height > this.Width ? Utils.heightRequestPopupPortrait : Utils.heightRequestPopupLandscape;
-            messaggiPopupPage.GetWvPrivacyCondizioniServizio.HeightRequest = heightWebView;
-            messaggiPopupPage.GetWvPaypal.HeightRequest = heightWebView;
+            int heightRequestPopup = this.Height > this.Width ? Utils.heightRequestPopupPortrait : Utils.heightRequestPopupLandscape;
+            messaggiPopupPage.GetWvPrivacyCondizioniServizio.HeightRequest = heightRequestPopup;
+            messaggiPopupPage.GetWvPaypal.HeightRequest = heightRequestPopup;
         }
 
         void BackLastPage(object sender, EventArgs e)
@@ -433,7 +433,7 @@ namespace Evbera
             // Verify isActive StoragePermission status
             var statusPermissionStorage = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
             // Verify isActive MicrophonePermission status
-            var statusPermissionMicrphone = await CrossPermissions.Current.CheckPermissionStatusAsync<MicrophonePermission>();
+            var statusPermissionMicrophone = await CrossPermissions.Current.CheckPermissionStatusAsync<MicrophonePermission>();
 
             // Field checks run in this order and each one returns early: requested language,
             // translation language, languages being different, phone present, digits only, mobile
@@ -1019,7 +1019,7 @@ namespace Evbera
                 lblInvia.TextColor = Color.White;
             }
             // Verifico i permessi MicrophonePermission
-            else if (statusPermissionMicrphone != PermissionStatus.Granted)
+            else if (statusPermissionMicrophone != PermissionStatus.Granted)
             {
                 if (await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Microphone))
                 {
@@ -1069,7 +1069,7 @@ namespace Evbera
                     }
                 }
 
-                statusPermissionMicrphone = await CrossPermissions.Current.RequestPermissionAsync<MicrophonePermission>();
+                statusPermissionMicrophone = await CrossPermissions.Current.RequestPermissionAsync<MicrophonePermission>();
 
                 // Riporta il colore del frame all'originale
                 frameInvia.BackgroundColor = Color.FromHex("ff7514");
@@ -1377,7 +1377,7 @@ namespace Evbera
                             string idUtente = CrossSettings.Current.GetValueOrDefault("idUtente", "");
 
                             //Url dello script PHP che davò la risposta
-                            Uri u = new Uri(Utils.url + "richiesta_servizio.php");
+                            Uri uri = new Uri(Utils.url + "richiesta_servizio.php");
 
                             //Per comunicare coi valori del POST
                             NameValueCollection nvc = new NameValueCollection();
@@ -1410,15 +1410,15 @@ namespace Evbera
                             // once per page instance. Without it, every extra tap on INVIA would
                             // add another subscription, and each response would be handled several
                             // times.
-                            webClient.UploadValuesAsync(u, "POST", nvc);
+                            webClient.UploadValuesAsync(uri, "POST", nvc);
 
-                            if (uploadValuesCompleted)
+                            if (collegaInviaCompleted)
                             {
                                 // After this subscription, every UploadValuesAsync on this same
                                 // webClient ends in InviaCompleted. That includes the one made by
                                 // LogGPSNonAttivo.
                                 webClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(InviaCompleted);
-                                uploadValuesCompleted = false;
+                                collegaInviaCompleted = false;
                             }
                         }
                         else
@@ -1768,7 +1768,7 @@ namespace Evbera
                 string action = "logGPSNonAttivo";
 
                 //Url dello script PHP che davò la risposta
-                Uri u = new Uri(Utils.url + "richiesta_servizio.php");
+                Uri uri = new Uri(Utils.url + "richiesta_servizio.php");
 
                 //Per comunicare coi valori del POST
                 NameValueCollection nvc = new NameValueCollection();
@@ -1778,7 +1778,7 @@ namespace Evbera
                 nvc["nomeLinguaDevice"] = CultureInfo.CurrentCulture.DisplayName;
 
                 //Scrive i dati del post
-                webClient.UploadValuesAsync(u, "POST", nvc);
+                webClient.UploadValuesAsync(uri, "POST", nvc);
             }
             else
             {

@@ -260,8 +260,7 @@ namespace Evbera
             }
 
             //Recupera i dati salvati
-            string nickname = CrossSettings.Current.GetValueOrDefault("nickname", "");
-            lblNickname.Text = nickname;
+            lblNickname.Text = CrossSettings.Current.GetValueOrDefault("nickname", "");
             lblMessaggi.Text = "";
 
             string prefisso = CrossSettings.Current.GetValueOrDefault("prefisso", "");
@@ -1361,14 +1360,12 @@ namespace Evbera
                             string numeroCarta = CrossSettings.Current.GetValueOrDefault("numeroCarta", "");
 
                             // Ottieni il giorno e l'ora correnti
-                            var theDate = DateTime.Now;
                             // DateTime.Now already has Kind Local, so ToLocalTime returns the same
                             // instant unchanged.
-                            DateTime dayTimeInLocal = theDate.ToLocalTime();
-                            DayOfWeek dayWeek = dayTimeInLocal.DayOfWeek;
+                            DateTime dayTimeInLocal = DateTime.Now.ToLocalTime();
                             // DayOfWeek.ToString always gives the English enum name, such as
                             // "Monday", whatever the device language.
-                            string currentDay = dayWeek.ToString();
+                            string currentDay = dayTimeInLocal.DayOfWeek.ToString();
                             // The parts are not zero-padded, so 09:05:07 is sent as "9:5:7".
                             string currentTime = dayTimeInLocal.Hour + ":" + dayTimeInLocal.Minute + ":" + dayTimeInLocal.Second;
 
@@ -1398,10 +1395,9 @@ namespace Evbera
                             nvc["linguaDevice"] = linguaDevice;
                             nvc["nomeLinguaDevice"] = CultureInfo.CurrentCulture.DisplayName;
 
-                            TimeZoneInfo localTimeZone = TimeZoneInfo.Local;
                             // This is the display name of the local time zone, which is localized
                             // text. It is not an IANA or Windows zone id.
-                            nvc["timeZone"] = localTimeZone.DisplayName;
+                            nvc["timeZone"] = TimeZoneInfo.Local.DisplayName;
 
                             // The upload starts before the completion handler is attached.
                             // WebClient raises UploadValuesCompleted only after the request

@@ -116,9 +116,9 @@ namespace Evbera
         private void OnSizeChanged(object sender, EventArgs e)
         {
             // Portrait when the page is taller than wide; equal sides count as landscape.
-            int ft = Height > Width ? Utils.heightRequestPopupPortrait : Utils.heightRequestPopupLandscape;
-            messaggiPopupPage.GetWvPrivacyCondizioniServizio.HeightRequest = ft;
-            messaggiPopupPage.GetWvPaypal.HeightRequest = ft;
+            int heightRequestPopup = Height > Width ? Utils.heightRequestPopupPortrait : Utils.heightRequestPopupLandscape;
+            messaggiPopupPage.GetWvPrivacyCondizioniServizio.HeightRequest = heightRequestPopup;
+            messaggiPopupPage.GetWvPaypal.HeightRequest = heightRequestPopup;
         }
 
         private async void SOS(object sender, EventArgs e)
@@ -234,9 +234,9 @@ namespace Evbera
                 // A synchronous probe of test.php runs on the UI thread before the real request,
                 // so the page blocks until it answers; any value other than "OK" is shown and
                 // reported as a connection error.
-                String response = Utils.GetHttpStatusCode("test.php");
+                String serverStatus = Utils.GetHttpStatusCode("test.php");
 
-                if (response.Equals("OK"))
+                if (serverStatus.Equals("OK"))
                 {
                     // mostro l'activity indicator
                     activityIndicator.IsRunning = true;
@@ -246,18 +246,18 @@ namespace Evbera
                     // when no interpreter is stored in settings.
                     String idInterprete = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
 
-                    Uri nextPagina = new Uri(Utils.url + "get_richiesta_servizio.php");
+                    Uri uri = new Uri(Utils.url + "get_richiesta_servizio.php");
 
-                    NameValueCollection nextParameters = new NameValueCollection();
-                    nextParameters.Add("action", action);
-                    nextParameters.Add("linguaDevice", linguaDevice);
-                    nextParameters.Add("idInterprete", idInterprete);
+                    NameValueCollection nvc = new NameValueCollection();
+                    nvc.Add("action", action);
+                    nvc.Add("linguaDevice", linguaDevice);
+                    nvc.Add("idInterprete", idInterprete);
 
                     var webClient = new WebClient();
                     // The upload is started before the completion handler is attached; the handler
                     // only runs if the upload finishes after the += below, so moving this line
                     // after it is what guarantees the callback fires.
-                    webClient.UploadValuesAsync(nextPagina, "POST", nextParameters);
+                    webClient.UploadValuesAsync(uri, "POST", nvc);
                     // The completion event is raised on the captured synchronization context,
                     // which is what lets the handler set label text directly.
                     webClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetRichiestaServizioCompleted);
@@ -319,16 +319,16 @@ namespace Evbera
                     String email = CrossSettings.Current.GetValueOrDefault("email", "");
                     // Example: an Italian device gives "IT - Italian (Italy)", the two-letter code
                     // upper-cased followed by the culture's display name.
-                    String language = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
+                    String idLinguaDevice = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
 
                     // The report is HTML-formatted with <br> and <b>, so the receiving side is
                     // expected to render it as markup.
                     Utils.InviaErrore("Un interprete ha riscontrato un errore di connessione" +
                                       "<br><br><b>ID:</b> " + idInterprete +
                                       "<br><b>Email:</b> " + email +
-                                      "<br><b>Lingua Device:</b> " + language +
+                                      "<br><b>Lingua Device:</b> " + idLinguaDevice +
                                       "<br><b>Schermata:</b> RichiestaUtentePage/GetRichiestaServizio" +
-                                      "<br><b>Errore:</b> " + response);
+                                      "<br><b>Errore:</b> " + serverStatus);
                 }
             }
         }
@@ -397,10 +397,10 @@ namespace Evbera
 
                     // invio l'errore al server
                     String idInterprete = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
-                    String language = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
+                    String idLinguaDevice = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
                     Utils.InviaErrore("Un interprete ha riscontrato un errore" +
                                       "<br><br><b>ID:</b> " + idInterprete +
-                                      "<br><b>Lingua Device:</b> " + language +
+                                      "<br><b>Lingua Device:</b> " + idLinguaDevice +
                                       "<br><b>Schermata:</b> RichiestaUtentePage/GetRichiestaServizio" +
                                       "<br><b>Errore:</b>" + response);
                 }

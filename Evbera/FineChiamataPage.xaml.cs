@@ -143,12 +143,12 @@ namespace Evbera
         void OnSizeChanged(object sender, EventArgs e)
         {
             // Portrait is taken to mean Height > Width. A square size counts as landscape.
-            int heightPopup = Height > Width ? Utils.heightRequestPopupPortrait : Utils.heightRequestPopupLandscape;
+            int heightRequestPopup = Height > Width ? Utils.heightRequestPopupPortrait : Utils.heightRequestPopupLandscape;
 
             // Only the shared messaggiPopupPage instance is resized. The popup that SOS creates
             // does not get these heights.
-            messaggiPopupPage.GetWvPrivacyCondizioniServizio.HeightRequest = heightPopup;
-            messaggiPopupPage.GetWvPaypal.HeightRequest = heightPopup;
+            messaggiPopupPage.GetWvPrivacyCondizioniServizio.HeightRequest = heightRequestPopup;
+            messaggiPopupPage.GetWvPaypal.HeightRequest = heightRequestPopup;
         }
 
         async void SOS(object sender, EventArgs e)

@@ -118,19 +118,15 @@ namespace Evbera
                 lblCreditoRimastoText.Text = "Credit left";
             }
 
-            string nickname = CrossSettings.Current.GetValueOrDefault("nickname", "");
-            lblNickname.Text = nickname;
+            lblNickname.Text = CrossSettings.Current.GetValueOrDefault("nickname", "");
 
-            string durata = CrossSettings.Current.GetValueOrDefault("durataChiamata", "");
-            lblDurataChiamata.Text = durata;
+            lblDurataChiamata.Text = CrossSettings.Current.GetValueOrDefault("durataChiamata", "");
 
-            string costo = CrossSettings.Current.GetValueOrDefault("costoChiamata", "");
             // The euro sign is always prefixed, so a missing cost still displays as "€ " followed
             // by nothing.
-            lblCostoChiamata.Text = "€ " + costo;
+            lblCostoChiamata.Text = "€ " + CrossSettings.Current.GetValueOrDefault("costoChiamata", "");
 
-            string credito = CrossSettings.Current.GetValueOrDefault("creditoCarta", "");
-            lblCreditoRimasto.Text = "€ " + credito;
+            lblCreditoRimasto.Text = "€ " + CrossSettings.Current.GetValueOrDefault("creditoCarta", "");
 
             if (Device.Idiom == TargetIdiom.Phone)
             {

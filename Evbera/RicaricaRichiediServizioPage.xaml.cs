@@ -94,11 +94,9 @@ namespace Evbera
                 lblRichiediServizio.Text = "Request service";
             }
 
-            var settingISO = CrossSettings.Current;
             // An empty default shows a blank strip when no nickname is stored, and it replaces the
             // "ospite" text from the XAML.
-            var nickname = settingISO.GetValueOrDefault("nickname", "");
-            lblNickname.Text = nickname;
+            lblNickname.Text = CrossSettings.Current.GetValueOrDefault("nickname", "");
 
         }
 

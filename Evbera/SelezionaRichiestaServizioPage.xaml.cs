@@ -131,8 +131,7 @@ namespace Evbera
             }
 
             // An empty string when no nickname has been stored, which leaves the orange bar blank.
-            string nickname = CrossSettings.Current.GetValueOrDefault("nickname", "");
-            lblNickname.Text = nickname;
+            lblNickname.Text = CrossSettings.Current.GetValueOrDefault("nickname", "");
         }
         #endregion
 

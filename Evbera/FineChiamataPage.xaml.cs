@@ -118,19 +118,15 @@ namespace Evbera
                 lblCreditoRimastoText.Text = "Credit left";
             }
 
-            string nickname = CrossSettings.Current.GetValueOrDefault("nickname", "");
-            lblNickname.Text = nickname;
+            lblNickname.Text = CrossSettings.Current.GetValueOrDefault("nickname", "");
 
-            string durata = CrossSettings.Current.GetValueOrDefault("durataChiamata", "");
-            lblDurataChiamata.Text = durata;
+            lblDurataChiamata.Text = CrossSettings.Current.GetValueOrDefault("durataChiamata", "");
 
-            string costo = CrossSettings.Current.GetValueOrDefault("costoChiamata", "");
             // The euro sign is always prefixed, so a missing cost still displays as "€ " followed
             // by nothing.
-            lblCostoChiamata.Text = "€ " + costo;
+            lblCostoChiamata.Text = "€ " + CrossSettings.Current.GetValueOrDefault("costoChiamata", "");
 
-            string credito = CrossSettings.Current.GetValueOrDefault("creditoCarta", "");
-            lblCreditoRimasto.Text = "€ " + credito;
+            lblCreditoRimasto.Text = "€ " + CrossSettings.Current.GetValueOrDefault("creditoCarta", "");
 
             if (Device.Idiom == TargetIdiom.Phone)
             {
@@ -143,12 +139,12 @@ namespace Evbera
         void OnSizeChanged(object sender, EventArgs e)
         {
             // Portrait is taken to mean Height > Width. A square size counts as landscape.
-            int heightPopup = Height > Width ? Utils.heightRequestPopupPortrait : Utils.heightRequestPopupLandscape;
+            int heightRequestPopup = Height > Width ? Utils.heightRequestPopupPortrait : Utils.heightRequestPopupLandscape;
 
             // Only the shared messaggiPopupPage instance is resized. The popup that SOS creates
             // does not get these heights.
-            messaggiPopupPage.GetWvPrivacyCondizioniServizio.HeightRequest = heightPopup;
-            messaggiPopupPage.GetWvPaypal.HeightRequest = heightPopup;
+            messaggiPopupPage.GetWvPrivacyCondizioniServizio.HeightRequest = heightRequestPopup;
+            messaggiPopupPage.GetWvPaypal.HeightRequest = heightRequestPopup;
         }
 
         async void SOS(object sender, EventArgs e)

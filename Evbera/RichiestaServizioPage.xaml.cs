@@ -49,7 +49,7 @@ namespace Evbera
         /// True means InviaCompleted has not yet been attached to webClient. It becomes false after
         /// the first successful send and is never reset.
         /// </summary>
-        bool uploadValuesCompleted = true;
+        bool collegaInviaCompleted = true;
 
         public RichiestaServizioPage()
         {
@@ -260,8 +260,7 @@ namespace Evbera
             }
 
             //Recupera i dati salvati
-            string nickname = CrossSettings.Current.GetValueOrDefault("nickname", "");
-            lblNickname.Text = nickname;
+            lblNickname.Text = CrossSettings.Current.GetValueOrDefault("nickname", "");
             lblMessaggi.Text = "";
 
             string prefisso = CrossSettings.Current.GetValueOrDefault("prefisso", "");
@@ -351,9 +350,9 @@ namespace Evbera
         /// </summary>
         void OnSizeChanged(object sender, EventArgs e)
         {
-            int heightWebView = this.Height > this.Width ? Utils.heightRequestPopupPortrait : Utils.heightRequestPopupLandscape;
-            messaggiPopupPage.GetWvPrivacyCondizioniServizio.HeightRequest = heightWebView;
-            messaggiPopupPage.GetWvPaypal.HeightRequest = heightWebView;
+            int heightRequestPopup = this.Height > this.Width ? Utils.heightRequestPopupPortrait : Utils.heightRequestPopupLandscape;
+            messaggiPopupPage.GetWvPrivacyCondizioniServizio.HeightRequest = heightRequestPopup;
+            messaggiPopupPage.GetWvPaypal.HeightRequest = heightRequestPopup;
         }
 
         void BackLastPage(object sender, EventArgs e)
@@ -433,7 +432,7 @@ namespace Evbera
             // Verify isActive StoragePermission status
             var statusPermissionStorage = await CrossPermissions.Current.CheckPermissionStatusAsync<StoragePermission>();
             // Verify isActive MicrophonePermission status
-            var statusPermissionMicrphone = await CrossPermissions.Current.CheckPermissionStatusAsync<MicrophonePermission>();
+            var statusPermissionMicrophone = await CrossPermissions.Current.CheckPermissionStatusAsync<MicrophonePermission>();
 
             // Field checks run in this order and each one returns early: requested language,
             // translation language, languages being different, phone present, digits only, mobile
@@ -1019,7 +1018,7 @@ namespace Evbera
                 lblInvia.TextColor = Color.White;
             }
             // Verifico i permessi MicrophonePermission
-            else if (statusPermissionMicrphone != PermissionStatus.Granted)
+            else if (statusPermissionMicrophone != PermissionStatus.Granted)
             {
                 if (await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Microphone))
                 {
@@ -1069,7 +1068,7 @@ namespace Evbera
                     }
                 }
 
-                statusPermissionMicrphone = await CrossPermissions.Current.RequestPermissionAsync<MicrophonePermission>();
+                statusPermissionMicrophone = await CrossPermissions.Current.RequestPermissionAsync<MicrophonePermission>();
 
                 // Riporta il colore del frame all'originale
                 frameInvia.BackgroundColor = Color.FromHex("ff7514");
@@ -1361,14 +1360,12 @@ namespace Evbera
                             string numeroCarta = CrossSettings.Current.GetValueOrDefault("numeroCarta", "");
 
                             // Ottieni il giorno e l'ora correnti
-                            var theDate = DateTime.Now;
                             // DateTime.Now already has Kind Local, so ToLocalTime returns the same
                             // instant unchanged.
-                            DateTime dayTimeInLocal = theDate.ToLocalTime();
-                            DayOfWeek dayWeek = dayTimeInLocal.DayOfWeek;
+                            DateTime dayTimeInLocal = DateTime.Now.ToLocalTime();
                             // DayOfWeek.ToString always gives the English enum name, such as
                             // "Monday", whatever the device language.
-                            string currentDay = dayWeek.ToString();
+                            string currentDay = dayTimeInLocal.DayOfWeek.ToString();
                             // The parts are not zero-padded, so 09:05:07 is sent as "9:5:7".
                             string currentTime = dayTimeInLocal.Hour + ":" + dayTimeInLocal.Minute + ":" + dayTimeInLocal.Second;
 
@@ -1377,7 +1374,7 @@ namespace Evbera
                             string idUtente = CrossSettings.Current.GetValueOrDefault("idUtente", "");
 
                             //Url dello script PHP che davò la risposta
-                            Uri u = new Uri(Utils.url + "richiesta_servizio.php");
+                            Uri uri = new Uri(Utils.url + "richiesta_servizio.php");
 
                             //Per comunicare coi valori del POST
                             NameValueCollection nvc = new NameValueCollection();
@@ -1398,10 +1395,9 @@ namespace Evbera
                             nvc["linguaDevice"] = linguaDevice;
                             nvc["nomeLinguaDevice"] = CultureInfo.CurrentCulture.DisplayName;
 
-                            TimeZoneInfo localTimeZone = TimeZoneInfo.Local;
                             // This is the display name of the local time zone, which is localized
                             // text. It is not an IANA or Windows zone id.
-                            nvc["timeZone"] = localTimeZone.DisplayName;
+                            nvc["timeZone"] = TimeZoneInfo.Local.DisplayName;
 
                             // The upload starts before the completion handler is attached.
                             // WebClient raises UploadValuesCompleted only after the request
@@ -1410,15 +1406,15 @@ namespace Evbera
                             // once per page instance. Without it, every extra tap on INVIA would
                             // add another subscription, and each response would be handled several
                             // times.
-                            webClient.UploadValuesAsync(u, "POST", nvc);
+                            webClient.UploadValuesAsync(uri, "POST", nvc);
 
-                            if (uploadValuesCompleted)
+                            if (collegaInviaCompleted)
                             {
                                 // After this subscription, every UploadValuesAsync on this same
                                 // webClient ends in InviaCompleted. That includes the one made by
                                 // LogGPSNonAttivo.
                                 webClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(InviaCompleted);
-                                uploadValuesCompleted = false;
+                                collegaInviaCompleted = false;
                             }
                         }
                         else
@@ -1768,7 +1764,7 @@ namespace Evbera
                 string action = "logGPSNonAttivo";
 
                 //Url dello script PHP che davò la risposta
-                Uri u = new Uri(Utils.url + "richiesta_servizio.php");
+                Uri uri = new Uri(Utils.url + "richiesta_servizio.php");
 
                 //Per comunicare coi valori del POST
                 NameValueCollection nvc = new NameValueCollection();
@@ -1778,7 +1774,7 @@ namespace Evbera
                 nvc["nomeLinguaDevice"] = CultureInfo.CurrentCulture.DisplayName;
 
                 //Scrive i dati del post
-                webClient.UploadValuesAsync(u, "POST", nvc);
+                webClient.UploadValuesAsync(uri, "POST", nvc);
             }
             else
             {

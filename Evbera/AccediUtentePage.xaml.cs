@@ -611,7 +611,7 @@ namespace Evbera
                 // The card number is normalised before it is sent and stored. For example " ab12cd
                 // " becomes "AB12CD". The stored value and the error reports use this same form.
                 numeroCarta = numeroCarta.ToUpper().Trim(); //rendo maiuscolo il numero della carta e tolgo eventuali spazi prima e dopo la stringa
-                string id = "loginUtente";
+                string action = "loginUtente";
                 // This holds the id from an earlier login on this device, if any. It is added to
                 // the request only when it is not empty.
                 string idUtente = CrossSettings.Current.GetValueOrDefault("idUtente", ""); //id utente in caso dovesse essere riacceduta
@@ -629,7 +629,7 @@ namespace Evbera
                     // the fields are matched by name, so renaming a key changes what login.php
                     // receives.
                     NameValueCollection nvc = new NameValueCollection();
-                    nvc.Add("action", id);
+                    nvc.Add("action", action);
                     if (!string.IsNullOrEmpty(idUtente))
                     {
                         nvc.Add("idUtente", idUtente);
@@ -837,12 +837,12 @@ namespace Evbera
                 // a comma shifts every field after it. Fewer than five fields throws on the
                 // missing index. For example "42,10.00,+39,3331234567,Mario«" gives a nickname of
                 // "Mario", the marker taken off.
-                string[] testo = response.Replace("«", "").Split(',');
-                CrossSettings.Current.AddOrUpdateValue("idUtente", testo[0]); //id della tabella
-                CrossSettings.Current.AddOrUpdateValue("creditoCarta", testo[1]); //credito
-                CrossSettings.Current.AddOrUpdateValue("prefisso", testo[2]); //inserisco il prefisso del paese di appartenenza dell'utente
-                CrossSettings.Current.AddOrUpdateValue("telefono", testo[3]); //inserisco il telefono
-                CrossSettings.Current.AddOrUpdateValue("nickname", testo[4]);
+                string[] dati = response.Replace("«", "").Split(',');
+                CrossSettings.Current.AddOrUpdateValue("idUtente", dati[0]); //id della tabella
+                CrossSettings.Current.AddOrUpdateValue("creditoCarta", dati[1]); //credito
+                CrossSettings.Current.AddOrUpdateValue("prefisso", dati[2]); //inserisco il prefisso del paese di appartenenza dell'utente
+                CrossSettings.Current.AddOrUpdateValue("telefono", dati[3]); //inserisco il telefono
+                CrossSettings.Current.AddOrUpdateValue("nickname", dati[4]);
                 // This stores the normalised card number the user typed, not a value from the
                 // reply.
                 CrossSettings.Current.AddOrUpdateValue("numeroCarta", numeroCarta); //inserisco il numero della carta

@@ -840,8 +840,7 @@ namespace Evbera
                 string idInterprete = CrossSettings.Current.GetValueOrDefault("idInterprete", "");
                 // The email is read again from the field, not taken from the request that was
                 // sent. The report therefore shows any edit made while the request was running.
-                string email = enEmail.Text;
-                email = email.ToLower().Trim();
+                string email = enEmail.Text.ToLower().Trim();
 
                 string lingua = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
                 Utils.InviaErrore("Un interprete ha riscontrato un errore<br><br>" +

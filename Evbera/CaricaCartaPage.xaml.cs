@@ -129,8 +129,7 @@ namespace Evbera
                 lblInvia.Text = "SEND";
             }
 
-            string nickname = CrossSettings.Current.GetValueOrDefault("nickname", "");
-            lblNickname.Text = nickname;
+            lblNickname.Text = CrossSettings.Current.GetValueOrDefault("nickname", "");
 
             if (Device.Idiom == TargetIdiom.Phone)
             {

@@ -127,8 +127,7 @@ namespace Evbera
 				btnInvia.IsVisible = false;
                 slRecuperaCarta.IsVisible = false;
                 slRecuperaPassword.IsVisible = false;
-				string messaggio = CrossSettings.Current.GetValueOrDefault("messaggio", "", null);
-				lblMessaggio.Text = messaggio;
+				lblMessaggio.Text = CrossSettings.Current.GetValueOrDefault("messaggio", "", null);
 				lblMessaggio.IsVisible = true;
 			}
 			else
@@ -806,8 +805,7 @@ namespace Evbera
 					}
 
 					string idUtente = CrossSettings.Current.GetValueOrDefault("idUtente", "", null);
-					string email = enEmail.Text;
-					email = email.ToLower().Trim();
+					string email = enEmail.Text.ToLower().Trim();
 					string lingua = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
 					Utils.InviaErrore("Un utente ha riscontrato un errore<br><br><b>ID:</b> " + idUtente + "<br><b>Email:</b> " + email + "<br><b>Lingua Device:</b> " + lingua + "<br><b>Schermata:</b> MessaggiPopupPage/RecuperaCredenziali" + "<br><b>Errore:</b>" + responso);
 				}
@@ -913,8 +911,7 @@ namespace Evbera
 					}
 
 					string idInterprete = CrossSettings.Current.GetValueOrDefault("idInterprete", "", null);
-					string email = enEmail.Text;
-					email = email.ToLower().Trim();
+					string email = enEmail.Text.ToLower().Trim();
 					string lingua = linguaDevice.ToUpper() + " - " + CultureInfo.CurrentCulture.DisplayName;
 					Utils.InviaErrore("Un utente ha riscontrato un errore<br><br><b>ID:</b> " + idInterprete + "<br><b>Email:</b> " + email + "<br><b>Lingua Device:</b> " + lingua + "<br><b>Schermata:</b> MessaggiPopupPage/RecuperaCredenziali" + "<br><b>Errore:</b>" + responso);
 				}

@@ -146,9 +146,9 @@ namespace Evbera
         private void OnSizeChanged(object sender, EventArgs e)
         {
             // Height greater than Width is treated as portrait. A square size counts as landscape.
-            int h = Height > Width ? Utils.heightRequestPopupPortrait : Utils.heightRequestPopupLandscape;
-            messaggiPopupPage.GetWvPrivacyCondizioniServizio.HeightRequest = h;
-            messaggiPopupPage.GetWvPaypal.HeightRequest = h;
+            int heightRequest = Height > Width ? Utils.heightRequestPopupPortrait : Utils.heightRequestPopupLandscape;
+            messaggiPopupPage.GetWvPrivacyCondizioniServizio.HeightRequest = heightRequest;
+            messaggiPopupPage.GetWvPaypal.HeightRequest = heightRequest;
         }
 
 
@@ -386,11 +386,11 @@ namespace Evbera
                         // Invia messaggio di errore
                         string idUtente = CrossSettings.Current.GetValueOrDefault("idUtente", "");
                         // This builds the error report label, for example "IT - Italian (Italy)".
-                        string nomeLinguaDevice = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
+                        string lingua = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
                         Utils.InviaErrore("Un utente ha riscontrato un errore del GPS<br><br>" +
                             "<b>ID:</b> " + idUtente + "<br>" +
                             "<b>Numero Carta:</b> " + numeroCarta + "<br>" +
-                            "<b>Lingua Device:</b> " + nomeLinguaDevice + "<br>" +
+                            "<b>Lingua Device:</b> " + lingua + "<br>" +
                             "<b>Schermata:</b> CaricaCartaPage/CaricaCarta<br>" +
                             "<b>Errore:</b> Errore del GPS");
                     }
@@ -398,10 +398,10 @@ namespace Evbera
                     else
                     {
                         // Controlla la connessione a internet
-                        string HTTPStatusCode = Utils.GetHttpStatusCode("test.php");
+                        string httpStatusCode = Utils.GetHttpStatusCode("test.php");
 
                         // Se la connessione a internet è ok, procede
-                        if (HTTPStatusCode.Equals("OK"))
+                        if (httpStatusCode.Equals("OK"))
                         {
                             // Under a culture that uses a comma as decimal separator,
                             // double.ToString() gives "45,46". The replace turns it into "45.46"
@@ -490,13 +490,13 @@ namespace Evbera
 
                             // Invia messaggio di errore
                             string idUtente = CrossSettings.Current.GetValueOrDefault("idUtente", "");
-                            string nomeLinguaDevice = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
+                            string lingua = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
                             Utils.InviaErrore("Un utente ha riscontrato un errore di connessione<br><br>" +
                                 "<b>ID:</b> " + idUtente + "<br>" +
                                 "<b>Numero Carta:</b> " + numeroCarta + "<br>" +
-                                "<b>Lingua Device:</b> " + nomeLinguaDevice + "<br>" +
+                                "<b>Lingua Device:</b> " + lingua + "<br>" +
                                 "<b>Schermata:</b> CaricaCartaPage/CaricaCarta<br>" +
-                                "<b>Errore:</b> " + HTTPStatusCode);
+                                "<b>Errore:</b> " + httpStatusCode);
                         }
                     }
                 }
@@ -533,11 +533,11 @@ namespace Evbera
 
                     // Invia messaggio di errore
                     string idUtente = CrossSettings.Current.GetValueOrDefault("idUtente", "");
-                    string nomeLinguaDevice = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
+                    string lingua = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
                     Utils.InviaErrore("Un utente ha riscontrato un errore del GPS<br><br>" +
                         "<b>ID:</b> " + idUtente + "<br>" +
                         "<b>Numero Carta:</b> " + numeroCarta + "<br>" +
-                        "<b>Lingua Device:</b> " + nomeLinguaDevice + "<br>" +
+                        "<b>Lingua Device:</b> " + lingua + "<br>" +
                         "<b>Schermata:</b> CaricaCartaPage/CaricaCarta<br>" +
                         "<b>Errore:</b> " + ex.Message);
                 }
@@ -554,10 +554,10 @@ namespace Evbera
             string idUtente = CrossSettings.Current.GetValueOrDefault("idUtente", "");
 
             // Controlla la connessione a internet
-            string HTTPStatusCode = Utils.GetHttpStatusCode("test.php");
+            string httpStatusCode = Utils.GetHttpStatusCode("test.php");
 
             // Se la connessione a internet è ok, procede
-            if (HTTPStatusCode.Equals("OK"))
+            if (httpStatusCode.Equals("OK"))
             {
                 Uri address = new Uri(Utils.url + "aggiorna_credito.php");
                 NameValueCollection parameters = new NameValueCollection();
@@ -599,13 +599,13 @@ namespace Evbera
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
                 // Invia messaggio di errore
-                string nomeLinguaDevice = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
+                string lingua = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
                 Utils.InviaErrore("Un utente ha riscontrato un errore di connessione<br><br>" +
                     "<b>ID:</b> " + idUtente + "<br>" +
                     "<b>Numero Carta:</b> " + numeroCarta + "<br>" +
-                    "<b>Lingua Device:</b> " + nomeLinguaDevice + "<br>" +
+                    "<b>Lingua Device:</b> " + lingua + "<br>" +
                     "<b>Schermata:</b> CaricaCartaPage/AggiornaCredito<br>" +
-                    "<b>Errore:</b> " + HTTPStatusCode);
+                    "<b>Errore:</b> " + httpStatusCode);
             }
         }
         async void AggiornaCreditoCompleted(object sender, UploadValuesCompletedEventArgs e)
@@ -650,11 +650,11 @@ namespace Evbera
                 // This assigns to the page field, not a parameter, because this handler receives
                 // no card number.
                 numeroCarta = numeroCarta.ToUpper().Trim();
-                string nomeLinguaDevice = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
+                string lingua = linguaDevice.ToUpper() + " - " + System.Globalization.CultureInfo.CurrentCulture.DisplayName;
                 Utils.InviaErrore("Un utente ha riscontrato un errore<br><br>" +
                     "<b>ID:</b> " + idUtente + "<br>" +
                     "<b>Numero Carta:</b> " + numeroCarta + "<br>" +
-                    "<b>Lingua Device:</b> " + nomeLinguaDevice + "<br>" +
+                    "<b>Lingua Device:</b> " + lingua + "<br>" +
                     "<b>Schermata:</b> CaricaCartaPage/AggiornaCredito<br>" +
                     "<b>Errore:</b>" + response);
             }

@@ -25,7 +25,7 @@ namespace Evbera
             // same or the button stays in the busy colors.
             frameInvia.BackgroundColor = Color.White;
             frameInvia.BorderColor = Color.White;
-            lblInvia.TextColor = Color.FromHex("ff7514");
+            lblInvia.TextColor = coloreArancio;
 
             String codiceFiscale = enCodiceFiscale.Text;
             String nickname = enNickname.Text;
@@ -87,7 +87,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -121,7 +121,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -155,7 +155,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -189,7 +189,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -223,7 +223,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -257,7 +257,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -291,7 +291,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -325,7 +325,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -360,7 +360,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
 
@@ -395,7 +395,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
 
@@ -431,7 +431,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }    
@@ -466,7 +466,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -501,7 +501,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -535,7 +535,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -569,7 +569,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -605,7 +605,7 @@ namespace Evbera
                 // this branch. Submission waits for another tap.
                 statusPermissionPhone = await CrossPermissions.Current.RequestPermissionAsync<PhonePermission>();
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -642,7 +642,7 @@ namespace Evbera
                 // order phone, location, storage, microphone.
                 statusPermissionLocation = await CrossPermissions.Current.RequestPermissionAsync<LocationPermission>();
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -676,7 +676,7 @@ namespace Evbera
 
                 statusPermissionStorage = await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>();
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -710,7 +710,7 @@ namespace Evbera
 
                 statusPermissionMicrophone = await CrossPermissions.Current.RequestPermissionAsync<MicrophonePermission>();
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -744,7 +744,7 @@ namespace Evbera
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -778,7 +778,7 @@ namespace Evbera
 
                 CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                 await Navigation.PushPopupAsync(new MessaggiPopupPage());
-                frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                frameInvia.BackgroundColor = coloreArancio;
                 frameInvia.BorderColor = Color.White;
                 lblInvia.TextColor = Color.White;
             }
@@ -835,7 +835,7 @@ namespace Evbera
                         CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                         await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                        frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                        frameInvia.BackgroundColor = coloreArancio;
                         frameInvia.BorderColor = Color.White;
                         lblInvia.TextColor = Color.White;
                         
@@ -971,7 +971,7 @@ namespace Evbera
 
                             CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                             await Navigation.PushPopupAsync(new MessaggiPopupPage());
-                            frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                            frameInvia.BackgroundColor = coloreArancio;
                             frameInvia.BorderColor = Color.White;
                             lblInvia.TextColor = Color.White;
 
@@ -1025,7 +1025,7 @@ namespace Evbera
                     CrossSettings.Current.AddOrUpdateValue("messaggio", messaggio);
                     await Navigation.PushPopupAsync(new MessaggiPopupPage());
 
-                    frameInvia.BackgroundColor = Color.FromHex("ff7514");
+                    frameInvia.BackgroundColor = coloreArancio;
                     frameInvia.BorderColor = Color.White;
                     lblInvia.TextColor = Color.White;
 

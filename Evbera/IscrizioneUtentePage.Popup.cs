@@ -265,7 +265,7 @@ namespace Evbera
             activityIndicator.IsRunning = false;
             // Restores the send button's look in every branch; only reached if nothing above
             // threw.
-            frameInvia.BackgroundColor = Color.FromHex("ff7514");
+            frameInvia.BackgroundColor = coloreArancio;
             frameInvia.BorderColor = Color.White;
             lblInvia.TextColor = Color.White;
         }

@@ -1,5 +1,5 @@
 // Stand-in for the app's PHP server: a few countries' main languages, written as the client's own
-// per-device-language lists write them (IscrizioneInterpretePage_ and ModificaInterpretePage ctors).
+// per-device-language lists write them (the IscrizioneInterpretePage and ModificaInterpretePage constructors).
 using System;
 using System.Collections.Generic;
 using System.Linq;
